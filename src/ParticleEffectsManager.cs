@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Spawns particle prefabs by their index in particleSystems, so the index numbers used by callers
+/// depend on the inspector order.
+/// </summary>
+public class ParticleEffectsManager : MonoBehaviour
+{
+    public static ParticleEffectsManager instance;
+    public ParticleSystem[] particleSystems;
+    ParticleSystem ps;
+
+    public void InstantiateParticleSystem(int number, Vector3 location, Quaternion rotation)
+    {
+        ps = particleSystems[number];
+        Instantiate(ps, location, rotation);
+    }
+    public void InstantiateParticleSystem(int number, Vector3 location, Quaternion rotation, Transform spawnPoint)
+    {
+        ps = particleSystems[number];
+        ParticleSystem newPS = Instantiate(ps, location, rotation);
+        // The effect is parented to the spawn point so it follows the moving weapon.
+        newPS.transform.parent = spawnPoint;
+    }
+
+    void Awake()
+    {
+        // Only the first instance is kept across scene loads. Later copies are not destroyed, but
+        // they do not replace instance.
+        if (instance == null)
+        {
+            instance = this;
+            DontDestroyOnLoad(this);
+        }
+
+    }
+
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+}

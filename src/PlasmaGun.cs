@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class PlasmaGun : Weapon
+{
+    public override void SetItemType()
+    {
+        itemType = "PlasmaGun";
+    }
+
+    public override void PlayFiringSound()
+    {
+        SoundManager.instance.PlayOneShot(SoundManager.OneShots.PlasmaGun, transform.position);
+    }
+
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class Shotgun : Weapon
+{
+    public override void SetItemType()
+    {
+        itemType = "Shotgun";
+    }
+
+    public override void PlayFiringSound()
+    {
+        SoundManager.instance.PlayOneShot(SoundManager.OneShots.Shotgun, transform.position);
+
+        ParticleEffectsManager.instance.InstantiateParticleSystem(1, spawnPoint.position, spawnPoint.rotation);
+    }
+
+    public override void SpawnProjectile(int shooterID)
+    {
+        // Eight pellets per shot.
+        LoopSpawn(8, shooterID);
+    }
+
+    private void LoopSpawn(int loops, int shooterID)
+    {
+        // Each pellet's yaw is clamped to within 10 degrees either side of the aim.
+        float camMinRotationY = spawnPoint.rotation.eulerAngles.y - 10;
+        float camMaxRotationY = spawnPoint.rotation.eulerAngles.y + 10;
+
+        float currentRotationYOffset = 0;
+
+        for (int i = 0; i < loops; i++)
+        {
+            Quaternion newRotation = spawnPoint.rotation;
+            // The offset grows by 0, 5, 10, 15 and so on, so it runs up to and stays at the clamp
+            // bound. Because it starts from 0 and not from the aim yaw, the spread only falls near
+            // the aim when the aim yaw is close to 0.
+            currentRotationYOffset = Mathf.Clamp(currentRotationYOffset + (5 * i), camMinRotationY, camMaxRotationY);
+            newRotation.eulerAngles = new Vector3(spawnPoint.rotation.eulerAngles.x, currentRotationYOffset, spawnPoint.rotation.eulerAngles.z);
+            GameObject projectile = Instantiate(projectilePrefab, spawnPoint.position, newRotation);
+            projectile.GetComponent<Projectile>().shooterID = shooterID;
+        }
+    }
+}

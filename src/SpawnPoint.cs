@@ -1,0 +1,159 @@
+using UnityEngine;
+
+/// <summary>
+/// Spawns its share of a wave in groups, mixing basic enemies with stronger types.
+/// </summary>
+public class SpawnPoint : MonoBehaviour
+{
+    public int NrOfOtherEnemies;
+    public GameObject[] enemies;
+    public Transform spawnPoint;
+    public int MaxEnemyLevel;
+
+    int nr = 0;
+    float time = 0;
+    float randomTime;
+    int posibleEnemies = 1;
+    void Start()
+    {
+        // The first group comes 3 to 5 seconds after start.
+        randomTime = Random.Range(3f, 5f);
+        enemies = SpawnManager.instance.enemies;
+        MaxEnemyLevel = GameManager.instance.Level;
+    }
+    void Update()
+    {
+        time += Time.deltaTime;
+        if (time > randomTime)
+        {
+            CheckEnemySpawn();
+        }
+    }
+    public void SetEnemySpawn(int numberOfEnemies)
+    {
+        nr = numberOfEnemies;
+        if (GameManager.instance.Level > 1)
+        {
+            // From level 2 on, half the wave goes to stronger types, rounded down; 7 gives 3
+            // strong and 4 basic.
+            NrOfOtherEnemies = nr / 2;
+            nr -= NrOfOtherEnemies;
+        }
+    }
+    public void EnemySpawn()
+    {
+        // The integer Range excludes 3, so x is 0, 1 or 2 and a strong enemy is tried one time in
+        // three.
+        float x = Random.Range(0, 3);
+        if (NrOfOtherEnemies > 0 && x > 1)
+        {
+            CheckMaxLevelEnemy();
+            // The upper bound is exclusive, so y runs from 1 to MaxEnemyLevel - 1.
+            int y = Random.Range(1, MaxEnemyLevel);
+            if (y > enemies.Length-1)
+            {
+                y= enemies.Length - 1;
+            }
+            // Index 3 needs level 7 and a free heavy slot, otherwise it falls back to index 2.
+            if (y == 3)
+            {
+                if (GameManager.instance.Level < 7)
+                {
+                    y--;
+                }
+                else if (SpawnManager.instance.NrOfHeavy >= SpawnManager.instance.MaxNrOfHeavy)
+                {
+                    y--;
+                }
+                else
+                {
+                    SpawnManager.instance.NrOfHeavy++;
+                }
+            }
+            Spawn(enemies[y]);
+            NrOfOtherEnemies--;
+        }
+        else if (nr > 0)
+        {
+            Spawn(enemies[0]);
+            nr--;
+        }
+    }
+    public void CheckEnemySpawn()
+    {
+        if (nr > 0 || NrOfOtherEnemies > 0)
+        {
+            int z = nr + NrOfOtherEnemies;
+            int x;
+            // More than 4 left gives groups of 2 or 3; otherwise 1 to z - 1.
+            if (z > 4)
+            {
+                x = Random.Range(2, 4);
+            }
+            else
+            {
+                x = Random.Range(1, z);
+            }
+            switch (x)
+            {
+                case 4:
+                    EnemySpawn();
+                    EnemySpawn();
+                    EnemySpawn();
+                    EnemySpawn();
+                    randomTime = Random.Range(3f, 3.5f);
+                    break;
+                case 3:
+                    EnemySpawn();
+                    EnemySpawn();
+                    EnemySpawn();
+
+                    randomTime = Random.Range(2f, 3f);
+                    break;
+                case 2:
+                    EnemySpawn();
+                    EnemySpawn();
+
+                    // Larger groups are followed by longer pauses.
+                    randomTime = Random.Range(1.5f, 2.5f);
+                    break;
+                case 1:
+                    EnemySpawn();
+
+                    randomTime = Random.Range(0.3f, 0.5f);
+                    break;
+            }
+        }
+        // Resets even with nothing left, so an empty point just keeps polling.
+        time = 0;
+    }
+    void Spawn(GameObject Enemy)
+    {
+        Transform newPos = spawnPoint;
+        float min = -25;
+        float max = 25;
+        float posX = spawnPoint.position.x;
+        float posZ = spawnPoint.position.z;
+        newPos.position = new Vector3(Mathf.Clamp(posX += Random.Range(-3, 3), min, max), spawnPoint.position.y, posZ);
+        GameObject x = Instantiate(Enemy, newPos.position, spawnPoint.rotation);
+        Instantiate(GameManager.instance.spawnEffect, newPos.position, Quaternion.Euler(0, 0, 0));
+    }
+    /// <summary>
+    /// Caps the type range; level 4 gives 3, lowered to 2 below level 7, so y is always 1.
+    /// </summary>
+    public void CheckMaxLevelEnemy()
+    {
+        if (MaxEnemyLevel != enemies.Length)
+        {
+            MaxEnemyLevel = GameManager.instance.Level-1;
+            if (GameManager.instance.Level < 7 && MaxEnemyLevel >= 3)
+            {
+                MaxEnemyLevel = 2;
+            }
+            if (MaxEnemyLevel > enemies.Length)
+            {
+                MaxEnemyLevel = enemies.Length;
+            }
+        }
+    }
+}
