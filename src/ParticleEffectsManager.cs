@@ -10,6 +10,10 @@ public class ParticleEffectsManager : MonoBehaviour
     public ParticleSystem[] particleSystems;
     ParticleSystem ps;
 
+    // Indexes into particleSystems, beside 0 explosion, 1 muzzle flash and 5 enemy spawn.
+    public enum ParticleSystemID { bulletWallImpact = 2, plasmaBallWallImpact = 3 }
+    public enum ParticleEffect { playerSpawn = 4 }
+
     public void InstantiateParticleSystem(int number, Vector3 location, Quaternion rotation)
     {
         ps = particleSystems[number];

@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AI;
+using static Host.Build;
+
+namespace Host
+{
+    /// <summary>
+    /// The prefabs the scenes hand to the scripts: active children of one inactive root that is kept
+    /// across scene loads.
+    /// </summary>
+    public static class Prefabs
+    {
+        public static readonly string[] Characters = { "Soldier", "Medic", "Engineer", "Scout" };
+
+        public static GameObject Root;
+        public static GameObject AudioObject, FloatingText, Bullet, Impact;
+        public static GameObject[] Players;
+        public static ParticleSystem[] Particles;
+
+        public static void Create()
+        {
+            Engine.Build(() =>
+            {
+                Root = Make("Prefabs", null, false);
+                Object.DontDestroyOnLoad(Root);
+
+                AudioObject = Make("AudioObject", Root.transform);
+                AudioObject.AddComponent<AudioSource>();
+                AudioObject.AddComponent<AudioObject>();
+
+                FloatingText = Make("FloatingText", Root.transform);
+                FloatingText.AddComponent<TextMeshPro>();
+                FloatingText.AddComponent<Expire>().seconds = 1.5f;
+
+                Particles = new ParticleSystem[6];
+                string[] effects = { "Explosion", "MuzzleFlash", "BulletWallImpact", "PlasmaBallWallImpact", "PlayerSpawn", "EnemySpawn" };
+                for (int i = 0; i < effects.Length; i++)
+                {
+                    Particles[i] = Make(effects[i], Root.transform).AddComponent<ParticleSystem>();
+                    Particles[i].gameObject.AddComponent<Expire>().seconds = Particles[i].duration;
+                }
+                Impact = Particles[2].gameObject;
+
+                Bullet = Make("Bullet", Root.transform, true, "Projectile");
+                var bullet = Bullet.AddComponent<Bullet>();
+                bullet.dmg = 1; bullet.speed = 20; bullet.lifetime = 2;
+                Bullet.AddComponent<Rigidbody>().useGravity = false;
+                Box(Bullet, new Vector3(0.2f, 0.2f, 0.2f), true);
+
+                Players = new GameObject[Characters.Length];
+                for (int i = 0; i < Characters.Length; i++) Players[i] = Player(Characters[i]);
+            });
+        }
+
+        static GameObject Player(string character)
+        {
+            GameObject go = Make(character, Root.transform, true, "Player");
+            var spawnPoint = Make("SpawnPoint", go.transform);
+            spawnPoint.transform.localPosition = new Vector3(0, 1, 0.8f);
+            var crossHair = Make("CrossHair", spawnPoint.transform);
+            crossHair.AddComponent<SpriteRenderer>().sprite = Sprite("CrossHair");
+            crossHair.AddComponent<CrossHairColor>();
+            var interact = Make("InteractText", go.transform, false);
+            interact.AddComponent<TextMeshPro>();
+            var tag = Make("PlayerTag", go.transform);
+            tag.AddComponent<TextMeshPro>();
+            tag.AddComponent<PlayerTag>().usePlayerColor = true;
+            Make("HatSpot", go.transform, true, "HatSpot");
+
+            var body = Make("Body", go.transform).AddComponent<SkinnedMeshRenderer>();
+            var healthBar = Image(go.transform, "HealthBar");
+
+            var revive = Make("ReviveArea", go.transform);
+            Box(revive, new Vector3(3, 2, 3), true);
+            revive.AddComponent<ReviveAreaScript>().interactText = interact;
+
+            var rifle = Make("Rifle", go.transform, true, "Weapon");
+            rifle.transform.localPosition = Vector3.zero;
+            var gun = rifle.AddComponent<Rifle>();
+            gun.rateOfFire = 0.2f;
+            gun.projectilePrefab = Bullet;
+            gun.sprite = Sprite("RifleIcon");
+            gun.normalMaterial = Material("Rifle");
+            gun.transparentMaterial = Material("RifleTransparent");
+            gun.meshRenderer = rifle.AddComponent<MeshRenderer>();
+
+            var player = go.AddComponent<Player>();
+            player.playerSprite = Sprite(character);
+            player.textObjectPrefab = FloatingText;
+            player.playerImpactPrefab = Impact;
+            player.healthBar = healthBar.gameObject;
+            player.timeToBeInvincible = 1f;
+            player.normalMaterial = Material(character);
+            player.transparentMaterial = Material(character + "Transparent");
+            player.skinnedMeshRenderer = body;
+            player.StartWeapon = rifle;
+            player.weaponSpawnPoint = spawnPoint.transform;
+
+            var controller = go.AddComponent<PlayerController>();
+            controller.States = new State[]
+            {
+                ScriptableObject.CreateInstance<NormalState>(),
+                ScriptableObject.CreateInstance<DeathState>(),
+                ScriptableObject.CreateInstance<ReviveState>(),
+            };
+            go.AddComponent<KillStreakScript>().textObjectPrefab = FloatingText;
+            go.AddComponent<NavMeshAgent>().speed = 5;
+            Box(go, new Vector3(1, 2, 1));
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            return go;
+        }
+    }
+
+    /// <summary>Effects and floating texts play once and are gone after their time.</summary>
+    public class Expire : MonoBehaviour
+    {
+        public float seconds;
+        void Start()
+        {
+            GetComponent<ParticleSystem>()?.Play();
+            Destroy(gameObject, seconds);
+        }
+    }
+}

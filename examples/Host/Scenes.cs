@@ -1,0 +1,198 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using static Host.Build;
+
+namespace Host
+{
+    /// <summary>Builds each scene the scripts load, with the names, tags and values they read.</summary>
+    public static class Scenes
+    {
+        public const string MainMenu = "MainMenu", ArcadeLobby = "Bootstrap", VersusLobby = "Lobby_PVP";
+        public const string Level = "Level", Arena = "Arena";
+
+        public static readonly AudioMixer Mixer = new AudioMixer { name = "Master" };
+
+        public static void Register()
+        {
+            SceneManager.Register(MainMenu, BuildMainMenu);
+            SceneManager.Register(ArcadeLobby, () => BuildLobby(false));
+            SceneManager.Register(VersusLobby, () => BuildLobby(true));
+            SceneManager.Register(Level, () => BuildLevel(false));
+            SceneManager.Register(Arena, () => BuildLevel(true));
+        }
+
+        static void BuildMainMenu()
+        {
+            var canvas = Make("Canvas").transform;
+            canvas.gameObject.AddComponent<MainMenu>();
+            var menu = Make("Menu", canvas).transform;
+            Text(menu, "Title", "Main menu");
+            var arcade = Text(menu, "ArcadeButton", "Arcade").gameObject;
+            Text(menu, "DeathmatchButton", "Deathmatch");
+            Text(menu, "QuitButton", "Quit");
+            var arcadeInfo = Text(canvas, "ArcadeInfo", "Fight the robots together, room after room", false).gameObject;
+            var deathmatchInfo = Text(canvas, "DeathmatchInfo", "Fight each other on time or on stocks", false).gameObject;
+
+            var settings = Make("Settings", canvas).transform;
+            var menuSettings = settings.gameObject.AddComponent<MenuSettings>();
+            menuSettings.audioMixer = Mixer;
+            var dropdown = Make("Resolution", settings).AddComponent<Dropdown>();
+            dropdown.captionText = Make("Label", dropdown.transform).AddComponent<Text>();
+            menuSettings.resolutionDropdown = dropdown;
+
+            var events = Make("EventSystem");
+            var eventSystem = events.AddComponent<EventSystem>();
+            var select = events.AddComponent<SelectOnInput>();
+            select.eventSystem = eventSystem;
+            select.selectedObject = arcade;
+            select.arcadePanel = arcadeInfo;
+            select.deathmatchPanel = deathmatchInfo;
+        }
+
+        static void BuildLobby(bool versus)
+        {
+            Sounds();
+            Make("ScoreManager").AddComponent<ScoreManager>();
+            Make("ParticleEffectsManager").AddComponent<ParticleEffectsManager>().particleSystems = Prefabs.Particles;
+
+            GameManager manager = versus
+                ? (GameManager)Make("GameManager").AddComponent<GameManager_PVP>()
+                : Make("GameManager").AddComponent<GameManager_Arcade>();
+            manager.SceneNames = new List<string> { versus ? VersusLobby : ArcadeLobby, versus ? Arena : Level, MainMenu };
+            manager.playerPrefab = Prefabs.Players;
+            manager.players = new List<GameObject>();
+            manager.activePlayers = new List<GameObject>();
+            Canvas(versus, manager);
+
+            Make("PlayerToControllerAssigner").AddComponent<PlayerToControllerAssigner>();
+        }
+
+        static void Sounds()
+        {
+            var go = Make("SoundManager");
+            var sound = go.AddComponent<SoundManager>();
+            sound.audioObjectPrefab = Prefabs.AudioObject;
+            AudioClip[] Clips(string name, float seconds = 1f) { return new[] { Clip(name, seconds) }; }
+            sound.rifle = Clips("Rifle", 0.3f); sound.minigun = Clips("Minigun", 0.2f);
+            sound.minigunFireUp = Clips("MinigunFireUp"); sound.minigunFireDown = Clips("MinigunFireDown");
+            sound.shotgun = Clips("Shotgun", 0.5f); sound.grenadeLaucher = Clips("GrenadeLauncher", 0.5f);
+            sound.railgun = Clips("Railgun"); sound.plasmaGun = Clips("PlasmaGun", 0.5f); sound.waterGun = Clips("WaterGun");
+            sound.ReloadSound = Clips("Reload");
+            sound.plasmaBallBounceSounds = Clips("PlasmaBallBounce", 0.3f); sound.plasmaBallHitSounds = Clips("PlasmaBallHit", 0.3f);
+            sound.plasmaBallExplosionSounds = Clips("PlasmaBallExplosion");
+            sound.bulletWallImpactSounds = Clips("BulletWallImpact", 0.2f); sound.bulletRobotImpactSounds = Clips("BulletRobotImpact", 0.2f);
+            sound.pickupHealth = Clips("PickupHealth"); sound.pickupWeapon = Clips("PickupWeapon"); sound.pickupUltimate = Clips("PickupUltimate");
+            sound.freezeAuraHit = Clips("FreezeAuraHit"); sound.fireAuraHit = Clips("FireAuraHit"); sound.shieldAuraHit = Clips("ShieldAuraHit");
+            sound.explosion = Clips("Explosion", 1.5f);
+            sound.confirm = Clip("Confirm", 0.3f); sound.select = Clip("Select", 0.3f);
+            sound.StartRoomSounds = Clips("StartRoomVoice", 2f); sound.WinRoomSounds = Clips("WinRoomVoice", 2f);
+            sound.FriendlyKillSounds = Clips("FriendlyKillVoice", 2f); sound.GameOverSounds = Clips("GameOverVoice", 2f);
+            sound.killStreakSounds = Clips("KillStreakVoice", 2f);
+            sound.BgMusic = new[] { Clip("ArcadeMusic", 120f), Clip("VersusMusic", 120f) };
+            sound.audianceSound = Clips("Audience", 3f);
+            sound.UltimateAttackMusic = Clips("UltimateMusic", 30f);
+            sound.deathSounds = Clips("PlayerDeath"); sound.playerHitSounds = Clips("PlayerHit", 0.3f);
+            sound.enemyDeathSounds = Clips("EnemyDeath");
+            sound.BGMusicSource = Source(go.transform, "BGMusic", null, true).gameObject;
+            sound.UltimateAttackSource = Source(go.transform, "UltimateMusic", Clip("UltimateMusic", 30f), true).gameObject;
+            sound.MenuMusicSource = Source(go.transform, "MenuMusic", Clip("MenuMusic", 120f), true).gameObject;
+        }
+
+        /// <summary>The canvas the lobby builds and keeps for the game: lobby slots, the players' HUD and the in-game panels.</summary>
+        static void Canvas(bool versus, GameManager manager)
+        {
+            var ui = Make("UIManager").AddComponent<UIManager>();
+            var canvas = Make("Canvas").transform;
+            ui.canvas = canvas.gameObject;
+            var panels = new List<UIPanels>();
+            void Panel(GameObject panel) { panels.Add(new UIPanels { name = panel.name, panel = panel }); }
+
+            ui.noPlayerAdded = Sprite("NoPlayer");
+            ui.playerSprites = new List<PlayerSprites>();
+            ui.lockedPlayerSprites = new List<Sprite>();
+            foreach (string character in Prefabs.Characters)
+            {
+                ui.playerSprites.Add(new PlayerSprites { playerSprite = Sprite(character), lockedSprite = Sprite(character + "Locked") });
+                ui.lockedPlayerSprites.Add(Sprite(character + "Locked"));
+            }
+
+            var lobby = Make("Lobby", canvas).transform;
+            Panel(lobby.gameObject);
+            Text(lobby, "Title", versus ? "Deathmatch" : "Arcade");
+            ui.slots = new GameObject[4];
+            for (int i = 0; i < 4; i++)
+            {
+                var slot = Make("Slot" + (i + 1), lobby).transform;
+                Image(slot, "Player", ui.noPlayerAdded);
+                var browser = Make("Input", slot).AddComponent<PlayerCharacterBrowser>();
+                browser.playerId = i + 1;
+                browser.slotIndex = i;
+                Text(slot, "Heading", "No player").color = Color.black;
+                Text(slot, "Text", "Press x to join");
+                ui.slots[i] = slot.gameObject;
+                Panel(Image(lobby, "Arrows" + (i + 1), Sprite("Arrows"), false).gameObject);
+            }
+            Panel(Text(lobby, "Info", "All ready! Press X to start", false).gameObject);
+            Panel(Text(lobby, "BackPanel", "Press O to go back", false).gameObject);
+            if (versus)
+            {
+                Text(lobby, "Rules", "Press Triangle to change the rules");
+                Panel(Text(lobby, "Time", "Time").gameObject);
+                Panel(Text(lobby, "Stock", "Stock").gameObject);
+                Panel(Text(lobby, "NeedMorePlayers", "Two players are needed", false).gameObject);
+            }
+
+            ui.PlayerPanels = new GameObject[4];
+            for (int i = 0; i < 4; i++)
+            {
+                var hud = Make("PlayerPanel" + (i + 1), canvas).transform;
+                Image(hud, "PlayerBorder");
+                Image(hud, "WeaponIcon");
+                Image(hud, "HP");
+                Image(hud, "Ult", null, true, 0f);
+                Image(hud, "WeaponTimer");
+                Text(hud, "Ulti-Text", "ULTIMATE READY", false);
+                ui.PlayerPanels[i] = hud.gameObject;
+
+                var playerUI = Make("PlayerUI-" + (i + 1), canvas, false).transform;
+                Panel(playerUI.gameObject);
+                var score = Make("ScorePanel", playerUI).transform;
+                Text(score, "Score-Text", "Score", !versus);
+                Text(score, "Score", "0", !versus);
+                Text(playerUI, "Stocks-Text", "Stocks", false);
+                var stocks = Make("StocksPanel", playerUI, false).transform;
+                for (int s = 0; s < 5; s++) Image(stocks, "Stock" + (s + 1));
+            }
+
+            var levelPanel = Make("LevelPanel", canvas, false).transform;
+            Panel(levelPanel.gameObject);
+            var levelInfo = Make("LevelInfo", levelPanel).transform;
+            Text(levelInfo, "Label", "Level");
+            Text(levelInfo, "Number", "1");
+            var enemyInfo = Make("EnemyInfo", levelPanel).transform;
+            Text(enemyInfo, "Kills", "0");
+            Text(enemyInfo, "TotalEnemies", "0");
+            Panel(Text(canvas, "LevelComplete", "Level complete!", false).gameObject);
+            Panel(Text(canvas, "PausPanel", "Paused. X: restart, O: resume", false).gameObject);
+            Panel(Text(canvas, "GameOver", "Game over. X: play again", false).gameObject);
+            Panel(Make("ScoreBoardPanel", canvas, false));
+            Panel(Make("ScoreBoardPanelPVP", canvas, false));
+            Panel(Text(canvas, "TimerPanel", "", false).gameObject);
+            var time = Text(canvas, "PVPTime", "", false);
+            Panel(time.gameObject);
+            if (manager is GameManager_PVP pvp) pvp.timer = time.gameObject.AddComponent<Timer>();
+
+            ui.panels = panels.ToArray();
+        }
+
+        static void BuildLevel(bool versus)
+        {
+        }
+    }
+}
