@@ -317,7 +317,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void ChangePlayerSelectionSprite(int id)
     {
-        Sprite playerSprite = GetSpriteInSlot(id);
+        Sprite playerSprite = GetSpriteInSlot(id + 1);
 
         foreach (KeyValuePair<int, List<Sprite>> sprites in playerSpecificSprites)
         {

@@ -98,7 +98,8 @@ namespace Host
             {
                 foreach (Component c in go.GetComponents<Component>())
                 {
-                    if (c is TMP_Text t && t.enabled && t.text.Length > 0) s.AppendLine(Path(go) + ": " + t.text);
+                    if (c is TMP_Text t && t.enabled && t.text.Length > 0)
+                        s.AppendLine(Path(go) + ": " + t.text + (t.alpha < 1f ? " (alpha " + t.alpha.ToString("0.##", CultureInfo.InvariantCulture) + ")" : ""));
                     else if (c is Text ui && ui.enabled && ui.text.Length > 0) s.AppendLine(Path(go) + ": " + ui.text);
                     else if (c is Image image && image.enabled && (image.sprite != null || image.fillAmount != 1f))
                         s.AppendLine(Path(go) + ": " + (image.sprite != null ? "[" + image.sprite.name + "]" : "")

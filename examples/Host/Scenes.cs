@@ -61,6 +61,8 @@ namespace Host
             Make("ScoreManager").AddComponent<ScoreManager>();
             Make("ParticleEffectsManager").AddComponent<ParticleEffectsManager>().particleSystems = Prefabs.Particles;
 
+            // The UI manager starts first: the game manager's Start already shows the rules on it.
+            Timer timer = Canvas(versus);
             GameManager manager = versus
                 ? (GameManager)Make("GameManager").AddComponent<GameManager_PVP>()
                 : Make("GameManager").AddComponent<GameManager_Arcade>();
@@ -68,7 +70,7 @@ namespace Host
             manager.playerPrefab = Prefabs.Players;
             manager.players = new List<GameObject>();
             manager.activePlayers = new List<GameObject>();
-            Canvas(versus, manager);
+            if (manager is GameManager_PVP pvp) pvp.timer = timer;
 
             Make("PlayerToControllerAssigner").AddComponent<PlayerToControllerAssigner>();
         }
@@ -105,7 +107,7 @@ namespace Host
         }
 
         /// <summary>The canvas the lobby builds and keeps for the game: lobby slots, the players' HUD and the in-game panels.</summary>
-        static void Canvas(bool versus, GameManager manager)
+        static Timer Canvas(bool versus)
         {
             var ui = Make("UIManager").AddComponent<UIManager>();
             var canvas = Make("Canvas").transform;
@@ -186,9 +188,8 @@ namespace Host
             Panel(Text(canvas, "TimerPanel", "", false).gameObject);
             var time = Text(canvas, "PVPTime", "", false);
             Panel(time.gameObject);
-            if (manager is GameManager_PVP pvp) pvp.timer = time.gameObject.AddComponent<Timer>();
-
             ui.panels = panels.ToArray();
+            return time.gameObject.AddComponent<Timer>();
         }
 
         static void BuildLevel(bool versus)

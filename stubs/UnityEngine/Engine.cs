@@ -276,7 +276,11 @@ namespace UnityEngine
         /// <summary>Drops every object, timer and static state; tests start from here.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToList()) go.destroyed = true;
+            foreach (GameObject go in objects.ToList())
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear(); pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
             fixedAccumulator = 0; loading = 0;
             Time.Reset(); Input.Reset(); Physics.Reset(); SceneManagement.SceneManager.Reset();
