@@ -15,7 +15,9 @@ namespace Host
         public static readonly string[] Characters = { "Soldier", "Medic", "Engineer", "Scout" };
 
         public static GameObject Root;
-        public static GameObject AudioObject, FloatingText, Bullet, Impact;
+        public static GameObject AudioObject, FloatingText, Bullet, Impact, Rifle, Room, PickUp, Crate, Barrel, Turret;
+        public static GameObject UltimateResource, Hat, ArcadeRow, VersusRow;
+        public static GameObject[] Enemies;
         public static GameObject[] Players;
         public static ParticleSystem[] Particles;
 
@@ -49,9 +51,85 @@ namespace Host
                 Bullet.AddComponent<Rigidbody>().useGravity = false;
                 Box(Bullet, new Vector3(0.2f, 0.2f, 0.2f), true);
 
+                Room = Scenes.Room(Root.transform, true);
+
+                PickUp = Make("PickUp", Root.transform, true, "Pickup");
+                PickUp.AddComponent<PickUp>().duration = 10;
+                Box(PickUp, Vector3.one, true);
+
+                Crate = Make("Crate", Root.transform, true, "Pushable");
+                Crate.AddComponent<Moveable>();
+                Crate.AddComponent<Rigidbody>().isKinematic = true;
+                Crate.AddComponent<NavMeshObstacle>();
+                Box(Crate, new Vector3(2, 2, 2));
+
+                Barrel = Make("Barrel", Root.transform, true, "Barrel");
+                Barrel.AddComponent<Barrel>();
+                Box(Barrel, new Vector3(1, 2, 1));
+
+                UltimateResource = Make("UltimateResource", Root.transform);
+                Hat = Make("Hat", Root.transform, true, "Tomteluva");
+
+                Rifle = Make("Rifle", Root.transform, true, "Weapon");
+                Gun(Rifle.AddComponent<Rifle>(), "Rifle", 0.2f, Bullet);
+
+                Enemies = new[] { Walker() };
+                ArcadeRow = ScoreRow(false);
+                VersusRow = ScoreRow(true);
+                Turret = Enemy("Turret", 3, 0, new State[] { ScriptableObject.CreateInstance<IdleState>() });
+
                 Players = new GameObject[Characters.Length];
                 for (int i = 0; i < Characters.Length; i++) Players[i] = Player(Characters[i]);
             });
+        }
+
+        static void Gun(Weapon gun, string name, float rateOfFire, GameObject projectile)
+        {
+            gun.rateOfFire = rateOfFire;
+            gun.projectilePrefab = projectile;
+            gun.sprite = Sprite(name + "Icon");
+            gun.normalMaterial = Material(name);
+            gun.transparentMaterial = Material(name + "Transparent");
+            gun.meshRenderer = gun.gameObject.AddComponent<MeshRenderer>();
+        }
+
+        static GameObject Enemy(string name, int health, float speed, State[] states)
+        {
+            GameObject go = Make(name, Root.transform, true, "Enemy");
+            var enemy = go.AddComponent<EnemyController>();
+            enemy.EnemyName = name;
+            enemy.health = health;
+            enemy.speed = speed;
+            enemy.agent = go.AddComponent<NavMeshAgent>();
+            enemy.EnemySight = ~0;
+            var all = new List<State>(states) { ScriptableObject.CreateInstance<IdleState>(), ScriptableObject.CreateInstance<EnemyDeathState>() };
+            enemy.States = all.ToArray();
+            go.AddComponent<Animator>();
+            Box(go, new Vector3(1, 2, 1), true);
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            return go;
+        }
+
+        /// <summary>The basic enemy: it walks at the nearest player, then charges, and hurts what it touches.</summary>
+        static GameObject Walker()
+        {
+            return Enemy("Walker", 3, 3, new State[]
+            {
+                ScriptableObject.CreateInstance<ZombieWalkState>(),
+                ScriptableObject.CreateInstance<ChargeState>(),
+                ScriptableObject.CreateInstance<CloseCombatState>(),
+            });
+        }
+
+        /// <summary>A scoreboard row: one text per column the scoreboard fills.</summary>
+        static GameObject ScoreRow(bool versus)
+        {
+            var row = Make(versus ? "VersusRow" : "ArcadeRow", Root.transform);
+            string[] columns = versus
+                ? new[] { "Player", "Score", "Kills", "Deaths", "KD", "Shots", "Accuracy" }
+                : new[] { "Player", "Score", "Kills", "Deaths", "Revives", "Shots", "Accuracy", "Friendlykills" };
+            foreach (string column in columns) Text(row.transform, column, "");
+            return row;
         }
 
         static GameObject Player(string character)
@@ -77,14 +155,7 @@ namespace Host
             revive.AddComponent<ReviveAreaScript>().interactText = interact;
 
             var rifle = Make("Rifle", go.transform, true, "Weapon");
-            rifle.transform.localPosition = Vector3.zero;
-            var gun = rifle.AddComponent<Rifle>();
-            gun.rateOfFire = 0.2f;
-            gun.projectilePrefab = Bullet;
-            gun.sprite = Sprite("RifleIcon");
-            gun.normalMaterial = Material("Rifle");
-            gun.transparentMaterial = Material("RifleTransparent");
-            gun.meshRenderer = rifle.AddComponent<MeshRenderer>();
+            Gun(rifle.AddComponent<Rifle>(), "Rifle", 0.2f, Bullet);
 
             var player = go.AddComponent<Player>();
             player.playerSprite = Sprite(character);

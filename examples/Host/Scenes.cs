@@ -130,7 +130,8 @@ namespace Host
             ui.slots = new GameObject[4];
             for (int i = 0; i < 4; i++)
             {
-                var slot = Make("Slot" + (i + 1), lobby).transform;
+                // The slots stay up in the game: the players' HUD finds its panel through them.
+                var slot = Make("Slot" + (i + 1), canvas).transform;
                 Image(slot, "Player", ui.noPlayerAdded);
                 var browser = Make("Input", slot).AddComponent<PlayerCharacterBrowser>();
                 browser.playerId = i + 1;
@@ -183,8 +184,14 @@ namespace Host
             Panel(Text(canvas, "LevelComplete", "Level complete!", false).gameObject);
             Panel(Text(canvas, "PausPanel", "Paused. X: restart, O: resume", false).gameObject);
             Panel(Text(canvas, "GameOver", "Game over. X: play again", false).gameObject);
-            Panel(Make("ScoreBoardPanel", canvas, false));
-            Panel(Make("ScoreBoardPanelPVP", canvas, false));
+            foreach (string board in new[] { "ScoreBoardPanel", "ScoreBoardPanelPVP" })
+            {
+                var panel = Make(board, canvas, false);
+                Panel(panel);
+                var rows = Make("HighScore", panel.transform).AddComponent<HighScore>();
+                rows.arcadePlayerScoreEntryPrefab = Prefabs.ArcadeRow;
+                rows.pvpPlayerScoreEntryPrefab = Prefabs.VersusRow;
+            }
             Panel(Text(canvas, "TimerPanel", "", false).gameObject);
             var time = Text(canvas, "PVPTime", "", false);
             Panel(time.gameObject);
@@ -192,8 +199,68 @@ namespace Host
             return time.gameObject.AddComponent<Timer>();
         }
 
+        /// <summary>A room: child 0 is the exit door, then the entrance with its back door, the walls and the floor.</summary>
+        public static GameObject Room(Transform parent, bool active)
+        {
+            var room = Make("Room", parent, active, "Level");
+            var exit = Make("ExitDoor", room.transform);
+            exit.transform.localPosition = new Vector3(0, 1, 44);
+            exit.AddComponent<Animator>();
+            var door = exit.AddComponent<DoorScript>();
+            door.Level = room;
+            door.child = Make("NextRoom", exit.transform).transform;
+            Box(exit, new Vector3(6, 2, 2), true);
+
+            var entrance = Make("Entrance", room.transform);
+            entrance.transform.localPosition = new Vector3(0, 1, 2);
+            Box(entrance, new Vector3(6, 2, 1), true);
+            var backDoor = Make("BackDoor", room.transform, false);
+            backDoor.AddComponent<Animator>();
+            entrance.AddComponent<CloseDoorScript>().backDoor = backDoor;
+
+            foreach (float x in new[] { -35f, 35f })
+            {
+                var wall = Make("Wall", room.transform, true, "Wall");
+                wall.transform.localPosition = new Vector3(x, 1, 22);
+                Box(wall, new Vector3(1, 2, 46));
+            }
+            return room;
+        }
+
         static void BuildLevel(bool versus)
         {
+            Room(null, true);
+            Make("ScoreManager").AddComponent<ScoreManager>();
+            for (int i = 0; i < 4; i++)
+                Make("PlayerSpawnPoint" + (i + 1), null, true, "PlayerSpawnPoint").transform.position = new Vector3(-3 + 2 * i, 0, 6);
+
+            var rig = Make("CameraRig");
+            rig.AddComponent<CameraShake>();
+            var cameraObject = Make("Main Camera", rig.transform, true, "MainCamera");
+            cameraObject.transform.localPosition = new Vector3(0, 20, -5);
+            cameraObject.AddComponent<Camera>().orthographicSize = 10;
+            var follow = cameraObject.AddComponent<CameraFollowPlayers>();
+            follow.offset = new Vector3(0, 20, -5);
+            follow.ClampPositionMin = new Vector3(-20, 0, -5);
+            follow.ClampPositionMax = new Vector3(20, 0, 35);
+
+            var spawn = Make("SpawnManager").AddComponent<SpawnManager>();
+            spawn.NavMeshSurface = Make("NavMesh").AddComponent<NavMeshSurface>();
+            spawn.Rooms = new[] { Prefabs.Room };
+            spawn.PickUp = Prefabs.PickUp;
+            spawn.enemies = Prefabs.Enemies;
+            spawn.numberOfEnemies = versus ? 0 : 5;
+            spawn.objectsToSpawn = new[] { Prefabs.Crate, Prefabs.Barrel };
+            spawn.Turrets = new[] { Prefabs.Turret };
+            spawn.UltimateResource = Prefabs.UltimateResource;
+            spawn.Grenade = Prefabs.Particles[0].gameObject;
+
+            var pickups = Make("PickUpManager").AddComponent<PickUpManager>();
+            pickups.duration = 10;
+            pickups.Tier1pickups = pickups.Tier2pickups = pickups.Tier3pickups = pickups.Tier4pickups = new[] { Prefabs.Rifle };
+            pickups.textObject = Prefabs.FloatingText;
+
+            Make("XmasMode").AddComponent<XmasMode>().tomteLuva = Prefabs.Hat;
         }
     }
 }

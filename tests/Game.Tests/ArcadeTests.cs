@@ -1,0 +1,83 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ArcadeTests
+    {
+        static Host.Game StartLevel()
+        {
+            return Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact1", "press DS4_Interact1", "wait 0.2");
+        }
+
+        static GameObject Player() { return GameManager.instance.players[0]; }
+
+        [Fact]
+        public void ShootingAnEnemyDeadCountsTheKillOnThePanelAndTheScore()
+        {
+            var game = StartLevel();
+            string start = game.Screen();
+            Assert.StartsWith("== Level ==", start);
+            Assert.Contains("LevelInfo/Number: 1", start);
+            Assert.Contains("EnemyInfo/Kills: 0", start);
+            Assert.Contains("EnemyInfo/TotalEnemies: 6", start);
+            Assert.Equal(new Vector3(-3, 0, 6), Player().transform.position);
+
+            Object.Instantiate(SpawnManager.instance.enemies[0], Player().transform.position + new Vector3(0, 0, 6), Quaternion.identity);
+            string after = Play.Type(game, "hold DS4_Shoot1", "wait 1", "release DS4_Shoot1", "show");
+            Assert.Contains("EnemyInfo/Kills: 1", after);
+            Assert.Contains("PlayerUI-1/ScorePanel/Score: 3", after);
+            Assert.Equal(1, ScoreManager.scoreList[1].GetKills());
+        }
+
+        [Fact]
+        public void WavesBeginThreeSecondsIn()
+        {
+            var game = StartLevel();
+            Play.Type(game, "wait 2.5");
+            Assert.False(SpawnManager.instance.LevelIsActive);
+            Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
+            Play.Type(game, "wait 3");
+            Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Enemy"));
+        }
+
+        [Fact]
+        public void ReachingTheTotalOpensTheDoorAndBuildsTheNextRoom()
+        {
+            var game = StartLevel();
+            GameObject room = SpawnManager.instance.CurrentLevel;
+            GameManager.instance.numberofKilledEnemies = SpawnManager.instance.numberOfEnemies;
+            string done = Play.Type(game, "wait 0.1", "show");
+            Assert.True(room.transform.GetChild(0).GetComponent<Animator>().GetBool("Open"));
+            Assert.Contains("Canvas/LevelComplete: Level complete!", done);
+            Assert.NotEqual(room, SpawnManager.instance.CurrentLevel);
+            Assert.Equal(2, GameManager.instance.Level);
+
+            Player().transform.position = room.transform.GetChild(0).position;
+            string next = Play.Type(game, "wait 3.5", "show");
+            Assert.DoesNotContain("LevelComplete", next);
+            Assert.Contains("LevelInfo/Number: 2", next);
+            Assert.False(room);
+        }
+
+        [Fact]
+        public void PauseThenGameOverShowsTheScoreboardAndRestartGoesToTheMenu()
+        {
+            var game = StartLevel();
+            string paused = Play.Type(game, "press DS4_Paus_All", "show");
+            Assert.Contains("Canvas/PausPanel", paused);
+            Assert.Equal(0f, Time.timeScale);
+            string resumed = Play.Type(game, "press DS4_Cancel_All", "show");
+            Assert.DoesNotContain("PausPanel", resumed);
+
+            Player().GetComponent<Player>().health = 0;
+            string over = Play.Type(game, "wait 0.2", "show");
+            Assert.Contains("Canvas/GameOver", over);
+            Assert.Contains("ArcadeRow(Clone)/Deaths: 1", over);
+            Assert.Equal(0f, Time.timeScale);
+
+            Assert.StartsWith("== MainMenu ==", Play.Type(game, "press DS4_Submit_All", "wait 0.1", "show"));
+        }
+    }
+}
