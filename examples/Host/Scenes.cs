@@ -70,6 +70,7 @@ namespace Host
             manager.playerPrefab = Prefabs.Players;
             manager.players = new List<GameObject>();
             manager.activePlayers = new List<GameObject>();
+            manager.spawnEffect = Prefabs.Particles[5];
             if (manager is GameManager_PVP pvp) pvp.timer = timer;
 
             Make("PlayerToControllerAssigner").AddComponent<PlayerToControllerAssigner>();
@@ -210,6 +211,10 @@ namespace Host
             door.Level = room;
             door.child = Make("NextRoom", exit.transform).transform;
             Box(exit, new Vector3(6, 2, 2), true);
+
+            var spawner = Make("EnemySpawnPoint", room.transform);
+            spawner.transform.localPosition = new Vector3(0, 0, 40);
+            spawner.AddComponent<SpawnPoint>().spawnPoint = spawner.transform;
 
             var entrance = Make("Entrance", room.transform);
             entrance.transform.localPosition = new Vector3(0, 1, 2);

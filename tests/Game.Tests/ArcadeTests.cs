@@ -58,7 +58,63 @@ namespace Game.Tests
             string next = Play.Type(game, "wait 3.5", "show");
             Assert.DoesNotContain("LevelComplete", next);
             Assert.Contains("LevelInfo/Number: 2", next);
+            Assert.Contains("EnemyInfo/Kills: 0", next);
             Assert.False(room);
+
+            GameObject newRoom = SpawnManager.instance.CurrentLevel;
+            Assert.False(newRoom.transform.Find("BackDoor").gameObject.activeSelf);
+            Player().transform.position = newRoom.transform.Find("Entrance").position;
+            Play.Type(game, "wait 0.5");
+            Assert.True(newRoom.transform.Find("BackDoor").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void DeadPlayersGetTheirHealthBackWhenTheLevelIsComplete()
+        {
+            var game = StartLevel();
+            Player().GetComponent<Player>().health = 0;
+            Player().transform.position = new Vector3(100, 0, 0);
+            Play.Type(game, "wait 0.1");
+            Assert.IsType<DeathState>(Player().GetComponent<PlayerController>().CurrentState);
+            Time.timeScale = 1;
+            GameManager.instance.numberofKilledEnemies = SpawnManager.instance.numberOfEnemies;
+            Play.Type(game, "wait 0.1");
+            Assert.Equal(10, Player().GetComponent<Player>().health);
+            Assert.IsType<NormalState>(Player().GetComponent<PlayerController>().CurrentState);
+        }
+
+        [Fact]
+        public void TheEnemyTotalGrowsWithThePlayersAndWavesComeInTwosOrThrees()
+        {
+            var game = Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
+                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2", "press DS4_Interact1", "wait 3.1");
+            Assert.Contains("EnemyInfo/TotalEnemies: 7", game.Screen());
+            Assert.InRange(SpawnManager.instance.numberOfBasicEnemies, 4, 5);
+        }
+
+        [Fact]
+        public void PickupsDropWhileTheLevelRunsAndVanishAfterTheirTime()
+        {
+            var game = StartLevel();
+            Player().GetComponent<Player>().health = 1000;
+            Play.Type(game, "wait 10.5");
+            GameObject[] drops = GameObject.FindGameObjectsWithTag("Pickup");
+            Assert.NotEmpty(drops);
+            Play.Type(game, "wait 10.5");
+            Assert.All(drops, drop => Assert.False(drop));
+        }
+
+        [Fact]
+        public void ASpawnPointSpawnsItsEnemiesInGroupsAtItsPoint()
+        {
+            var game = StartLevel();
+            SpawnManager.instance.enabled = false;
+            Player().GetComponent<Player>().health = 1000;
+            var spawner = Object.FindObjectOfType<SpawnPoint>();
+            spawner.SetEnemySpawn(3);
+            Play.Type(game, "wait 12");
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+            Assert.Equal(3, enemies.Length);
         }
 
         [Fact]

@@ -12,6 +12,7 @@ namespace Game.Tests
         public static Host.Game Start(params string[] lines)
         {
             Engine.Reset();
+            Random.InitState(7);
             ScoreManager.scoreList.Clear();
             ScoreManager.playerStocks.Clear();
             ScoreManager.timeModeScore.Clear();
