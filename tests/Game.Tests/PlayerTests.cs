@@ -1,0 +1,83 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class PlayerTests
+    {
+        static Host.Game StartTwoPlayers()
+        {
+            var game = Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
+                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2", "press DS4_Interact1", "wait 0.2");
+            SpawnManager.instance.enabled = false;
+            return game;
+        }
+
+        static GameObject Player(int index) { return GameManager.instance.players[index]; }
+
+        [Fact]
+        public void ADownedPlayerIsRevivedByATeammateHoldingInteract()
+        {
+            var game = StartTwoPlayers();
+            Player(1).GetComponent<Player>().DamagePlayer(10);
+            Player(0).transform.position = Player(1).transform.position + new Vector3(1.5f, 0, 0);
+            string down = Play.Type(game, "wait 0.1", "show");
+            Assert.IsType<DeathState>(Player(1).GetComponent<PlayerController>().CurrentState);
+            Assert.Contains("Medic(Clone)/InteractText: Hold (X) to Revive", down);
+            Assert.Equal(1, ScoreManager.scoreList[2].GetDeaths());
+
+            Play.Type(game, "hold DS4_Interact1", "wait 1", "release DS4_Interact1", "wait 0.1");
+            Assert.IsType<DeathState>(Player(1).GetComponent<PlayerController>().CurrentState);
+            Assert.IsType<NormalState>(Player(0).GetComponent<PlayerController>().CurrentState);
+
+            string revived = Play.Type(game, "hold DS4_Interact1", "wait 2.2", "release DS4_Interact1", "wait 0.1", "show");
+            Assert.IsType<NormalState>(Player(1).GetComponent<PlayerController>().CurrentState);
+            Assert.Equal(10, Player(1).GetComponent<Player>().health);
+            Assert.Equal(1, ScoreManager.scoreList[1].GetRevives());
+            Assert.DoesNotContain("Medic(Clone)/HealthBar", revived);
+        }
+
+        [Fact]
+        public void AHitHurtsOnceWhileInvincibleAndZeroOrBelowIsDeath()
+        {
+            var game = StartTwoPlayers();
+            var player = Player(0).GetComponent<Player>();
+            Assert.True(player.DamagePlayer(3));
+            Assert.True(player.DamagePlayer(3));
+            string hurt = Play.Type(game, "wait 0.05", "show");
+            Assert.Equal(7, player.health);
+            Assert.Contains("Canvas/PlayerPanel1/HP:  fill 0.7", hurt);
+            Assert.Equal(Host.Build.Material("SoldierTransparent"), player.skinnedMeshRenderer.material);
+
+            Play.Type(game, "wait 1.05");
+            Assert.Equal(Host.Build.Material("Soldier"), player.skinnedMeshRenderer.material);
+            Assert.False(player.DamagePlayer(9));
+            Assert.Equal(-2, player.health);
+            Play.Type(game, "wait 0.1");
+            Assert.IsType<DeathState>(Player(0).GetComponent<PlayerController>().CurrentState);
+            Assert.False(Player(0).transform.Find("SpawnPoint/CrossHair").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheStickMovesThePlayerAtTheAgentSpeedAndInvertedMovementReversesIt()
+        {
+            var game = StartTwoPlayers();
+            float x = Player(0).transform.position.x;
+            Play.Type(game, "axis J_DS4_LeftHorizontal1 1", "wait 1", "axis J_DS4_LeftHorizontal1 0");
+            Assert.InRange(Player(0).transform.position.x - x, 4.8f, 5.3f);
+
+            Player(0).GetComponent<PlayerController>().invertedMovement = true;
+            x = Player(0).transform.position.x;
+            Play.Type(game, "axis J_DS4_LeftHorizontal1 1", "wait 1", "axis J_DS4_LeftHorizontal1 0");
+            Assert.InRange(x - Player(0).transform.position.x, 4.8f, 5.3f);
+        }
+
+        [Fact]
+        public void HoldingShootFiresAtTheRateOfFireAndCountsShots()
+        {
+            var game = StartTwoPlayers();
+            Play.Type(game, "hold DS4_Shoot1", "wait 1", "release DS4_Shoot1");
+            Assert.InRange(ScoreManager.scoreList[1].GetShotsFired(), 4, 6);
+        }
+    }
+}
