@@ -70,6 +70,17 @@ namespace Game.Tests
             x = Player(0).transform.position.x;
             Play.Type(game, "axis J_DS4_LeftHorizontal1 1", "wait 1", "axis J_DS4_LeftHorizontal1 0");
             Assert.InRange(x - Player(0).transform.position.x, 4.8f, 5.3f);
+
+            Play.Type(game, "axis J_DS4_RightHorizontal1 0.2", "wait 0.5");
+            Assert.InRange(Player(0).transform.eulerAngles.y, -0.5f, 0.5f);
+            Play.Type(game, "axis J_DS4_RightHorizontal1 1", "wait 1", "axis J_DS4_RightHorizontal1 0");
+            Assert.InRange(Player(0).transform.eulerAngles.y, 89f, 91f);
+
+            var player = Player(0).GetComponent<Player>();
+            player.Slow();
+            Assert.Equal(4, player.speed);
+            Play.Type(game, "wait 2.1");
+            Assert.Equal(5, player.speed);
         }
 
         [Fact]
@@ -78,6 +89,22 @@ namespace Game.Tests
             var game = StartTwoPlayers();
             Play.Type(game, "hold DS4_Shoot1", "wait 1", "release DS4_Shoot1");
             Assert.InRange(ScoreManager.scoreList[1].GetShotsFired(), 4, 6);
+        }
+    
+        [Fact]
+        public void FacingACrateOffersAPushAndHoldingInteractPushesIt()
+        {
+            var game = StartTwoPlayers();
+            GameObject crate = Object.Instantiate(SpawnManager.instance.objectsToSpawn[0], Player(0).transform.position + new Vector3(0, 0, 1.8f), Quaternion.identity);
+            string offered = Play.Type(game, "wait 0.1", "show");
+            Assert.Contains("Soldier(Clone)/InteractText: Hold (X) to Push", offered);
+
+            Play.Type(game, "hold DS4_Interact1", "wait 0.1");
+            Assert.True(crate.GetComponent<Moveable>().beingPushed);
+            Assert.False(crate.GetComponent<Rigidbody>().isKinematic);
+            Play.Type(game, "release DS4_Interact1", "wait 0.1");
+            Assert.False(crate.GetComponent<Moveable>().beingPushed);
+            Assert.True(crate.GetComponent<Rigidbody>().isKinematic);
         }
     }
 }
