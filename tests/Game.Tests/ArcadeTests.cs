@@ -6,17 +6,12 @@ namespace Game.Tests
 {
     public class ArcadeTests
     {
-        static Host.Game StartLevel()
-        {
-            return Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact1", "press DS4_Interact1", "wait 0.2");
-        }
-
         static GameObject Player() { return GameManager.instance.players[0]; }
 
         [Fact]
         public void ShootingAnEnemyDeadCountsTheKillOnThePanelAndTheScore()
         {
-            var game = StartLevel();
+            var game = Play.StartLevel();
             string start = game.Screen();
             Assert.StartsWith("== Level ==", start);
             Assert.Contains("LevelInfo/Number: 1", start);
@@ -34,7 +29,7 @@ namespace Game.Tests
         [Fact]
         public void WavesBeginThreeSecondsIn()
         {
-            var game = StartLevel();
+            var game = Play.StartLevel();
             Play.Type(game, "wait 2.5");
             Assert.False(SpawnManager.instance.LevelIsActive);
             Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
@@ -45,7 +40,7 @@ namespace Game.Tests
         [Fact]
         public void ReachingTheTotalOpensTheDoorAndBuildsTheNextRoom()
         {
-            var game = StartLevel();
+            var game = Play.StartLevel();
             GameObject room = SpawnManager.instance.CurrentLevel;
             GameManager.instance.numberofKilledEnemies = SpawnManager.instance.numberOfEnemies;
             string done = Play.Type(game, "wait 0.1", "show");
@@ -71,7 +66,7 @@ namespace Game.Tests
         [Fact]
         public void DeadPlayersGetTheirHealthBackWhenTheLevelIsComplete()
         {
-            var game = StartLevel();
+            var game = Play.StartLevel();
             Player().GetComponent<Player>().health = 0;
             Player().transform.position = new Vector3(100, 0, 0);
             Play.Type(game, "wait 0.1");
@@ -95,7 +90,7 @@ namespace Game.Tests
         [Fact]
         public void PickupsDropWhileTheLevelRunsAndVanishAfterTheirTime()
         {
-            var game = StartLevel();
+            var game = Play.StartLevel();
             Player().GetComponent<Player>().health = 1000;
             Play.Type(game, "wait 10.5");
             GameObject[] drops = GameObject.FindGameObjectsWithTag("Pickup");
@@ -107,7 +102,7 @@ namespace Game.Tests
         [Fact]
         public void ASpawnPointSpawnsItsEnemiesInGroupsAtItsPoint()
         {
-            var game = StartLevel();
+            var game = Play.StartLevel();
             SpawnManager.instance.enabled = false;
             Player().GetComponent<Player>().health = 1000;
             var spawner = Object.FindObjectOfType<SpawnPoint>();
@@ -120,7 +115,7 @@ namespace Game.Tests
         [Fact]
         public void PauseThenGameOverShowsTheScoreboardAndRestartGoesToTheMenu()
         {
-            var game = StartLevel();
+            var game = Play.StartLevel();
             string paused = Play.Type(game, "press DS4_Paus_All", "show");
             Assert.Contains("Canvas/PausPanel", paused);
             Assert.Equal(0f, Time.timeScale);

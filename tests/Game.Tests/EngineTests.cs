@@ -6,15 +6,10 @@ namespace Game.Tests
     /// <summary>The stand-in engine's frames, coroutines and triggers, seen through the scripts.</summary>
     public class EngineTests
     {
-        static Host.Game StartLevel()
-        {
-            return Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact1", "press DS4_Interact1", "wait 0.2");
-        }
-
         [Fact]
         public void KillStreakCoroutineClearsTheStreakAfterItsResetTime()
         {
-            var game = StartLevel();
+            var game = Play.StartLevel();
             SpawnManager.instance.enabled = false;
             var streak = GameManager.instance.players[0].GetComponent<KillStreakScript>();
             for (int i = 0; i < 5; i++) streak.AddKillInRow();
@@ -34,7 +29,7 @@ namespace Game.Tests
         [Fact]
         public void WalkingIntoAPickupHandsThePlayerAnItem()
         {
-            var game = StartLevel();
+            var game = Play.StartLevel();
             GameObject player = GameManager.instance.players[0];
             Object.Instantiate(SpawnManager.instance.PickUp, player.transform.position + new Vector3(3, 0, 0), Quaternion.identity);
             Play.Type(game, "axis J_DS4_LeftHorizontal1 1", "wait 0.5", "axis J_DS4_LeftHorizontal1 0");
@@ -46,7 +41,7 @@ namespace Game.Tests
         [Fact]
         public void DestroyedObjectsCompareNullAndInstantiateRemapsInnerReferences()
         {
-            StartLevel();
+            Play.StartLevel();
             GameObject player = GameManager.instance.players[0];
             Assert.Equal(player.transform.Find("InteractText").gameObject,
                 player.GetComponentInChildren<ReviveAreaScript>().interactText);

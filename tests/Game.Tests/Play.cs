@@ -21,6 +21,12 @@ namespace Game.Tests
             return game;
         }
 
+        /// <summary>One player joins the arcade lobby, gets ready and starts the first level.</summary>
+        public static Host.Game StartLevel()
+        {
+            return Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact1", "press DS4_Interact1", "wait 0.2");
+        }
+
         public static string Type(Host.Game game, params string[] lines)
         {
             string output = "";
