@@ -16,6 +16,7 @@ namespace Host
         public const string MainMenu = "MainMenu", ArcadeLobby = "Bootstrap", VersusLobby = "Lobby_PVP";
         public const string Level = "Level", Arena = "Arena";
 
+        public const int Stocks = 3;
         public static readonly AudioMixer Mixer = new AudioMixer { name = "Master" };
 
         public static void Register()
@@ -71,7 +72,11 @@ namespace Host
             manager.players = new List<GameObject>();
             manager.activePlayers = new List<GameObject>();
             manager.spawnEffect = Prefabs.Particles[5];
-            if (manager is GameManager_PVP pvp) pvp.timer = timer;
+            if (manager is GameManager_PVP pvp)
+            {
+                pvp.timer = timer;
+                pvp.setStocks = Stocks;
+            }
 
             Make("PlayerToControllerAssigner").AddComponent<PlayerToControllerAssigner>();
         }
@@ -171,7 +176,8 @@ namespace Host
                 Text(score, "Score", "0", !versus);
                 Text(playerUI, "Stocks-Text", "Stocks", false);
                 var stocks = Make("StocksPanel", playerUI, false).transform;
-                for (int s = 0; s < 5; s++) Image(stocks, "Stock" + (s + 1));
+                // One icon per stock the versus manager starts with.
+                for (int s = 0; s < Stocks; s++) Image(stocks, "Stock" + (s + 1), Sprite("Stock"));
             }
 
             var levelPanel = Make("LevelPanel", canvas, false).transform;
