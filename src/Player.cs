@@ -382,6 +382,7 @@ public class Player : MonoBehaviour
         yield return new WaitForSeconds(PickUpManager.instance.duration);
         UltimateResource = 0;
         UIManager.instance.SetUIUltimate(playerNumber, 0, 0);
+        SoundManager.instance.RemoveUlti(gameObject);
         resetedUlti = true;
     }
 

@@ -10,7 +10,7 @@ namespace Host
     /// The prefabs the scenes hand to the scripts: active children of one inactive root that is kept
     /// across scene loads.
     /// </summary>
-    public static class Prefabs
+    public static partial class Prefabs
     {
         public static readonly string[] Characters = { "Soldier", "Medic", "Engineer", "Scout" };
 
@@ -63,15 +63,16 @@ namespace Host
                 Crate.AddComponent<NavMeshObstacle>();
                 Box(Crate, new Vector3(2, 2, 2));
 
+                Weapons();
+
                 Barrel = Make("Barrel", Root.transform, true, "Barrel");
-                Barrel.AddComponent<Barrel>();
+                Barrel.AddComponent<Barrel>().bomb = Grenade;
                 Box(Barrel, new Vector3(1, 2, 1));
 
                 UltimateResource = Make("UltimateResource", Root.transform);
                 Hat = Make("Hat", Root.transform, true, "Tomteluva");
+                Pickups();
 
-                Rifle = Make("Rifle", Root.transform, true, "Weapon");
-                Gun(Rifle.AddComponent<Rifle>(), "Rifle", 0.2f, Bullet);
 
                 Enemies = new[] { Walker() };
                 ArcadeRow = ScoreRow(false);
@@ -136,7 +137,7 @@ namespace Host
         {
             GameObject go = Make(character, Root.transform, true, "Player");
             var spawnPoint = Make("SpawnPoint", go.transform);
-            spawnPoint.transform.localPosition = new Vector3(0, 1, 0.8f);
+            spawnPoint.transform.localPosition = new Vector3(0, 1, 1.2f);
             var crossHair = Make("CrossHair", spawnPoint.transform);
             crossHair.AddComponent<SpriteRenderer>().sprite = Sprite("CrossHair");
             crossHair.AddComponent<CrossHairColor>();

@@ -55,6 +55,7 @@ namespace Host
                     Input.SetMouseButton(true); Engine.Step(Frame); Input.SetMouseButton(false); Engine.Step(Frame);
                     break;
                 case "call": Call(words[1], words.Skip(2).ToArray()); Engine.Step(Frame); break;
+                case "give": Give(int.Parse(words[1]), words[2]); Engine.Step(Frame); break;
                 case "show": return Screen();
                 default: return "unknown command: " + words[0] + "\n";
             }
@@ -64,6 +65,16 @@ namespace Host
         public void Wait(float seconds)
         {
             for (int i = 0; i < Math.Round(seconds / Frame); i++) Engine.Step(Frame);
+        }
+
+        /// <summary>Hands player N the named item the way a pickup does.</summary>
+        static void Give(int playerNumber, string item)
+        {
+            GameObject player = GameManager.instance.GetPlayerBasedOnPlayerNumber(playerNumber);
+            GameObject[] list = PickUpManager.instance.CurrentPickUpList;
+            PickUpManager.instance.CurrentPickUpList = new[] { Prefabs.Items[item] };
+            PickUpManager.instance.OnPickUp(player);
+            PickUpManager.instance.CurrentPickUpList = list;
         }
 
         static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -264,12 +264,18 @@ namespace Host
             spawn.objectsToSpawn = new[] { Prefabs.Crate, Prefabs.Barrel };
             spawn.Turrets = new[] { Prefabs.Turret };
             spawn.UltimateResource = Prefabs.UltimateResource;
-            spawn.Grenade = Prefabs.Particles[0].gameObject;
+            spawn.Grenade = Prefabs.Grenade;
+            spawn.MiniExplosion = Prefabs.MiniExplosion;
+            spawn.MuzzleFlash = Prefabs.Particles[1].gameObject;
 
             var pickups = Make("PickUpManager").AddComponent<PickUpManager>();
             pickups.duration = 10;
-            pickups.Tier1pickups = pickups.Tier2pickups = pickups.Tier3pickups = pickups.Tier4pickups = new[] { Prefabs.Rifle };
+            pickups.Tier1pickups = Prefabs.Tiers[0];
+            pickups.Tier2pickups = Prefabs.Tiers[1];
+            pickups.Tier3pickups = Prefabs.Tiers[2];
+            pickups.Tier4pickups = Prefabs.Tiers[3];
             pickups.textObject = Prefabs.FloatingText;
+            pickups.UltimateAttackPrefab = Prefabs.Ultimate;
 
             Make("XmasMode").AddComponent<XmasMode>().tomteLuva = Prefabs.Hat;
         }

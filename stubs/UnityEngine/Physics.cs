@@ -94,6 +94,7 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
+        const float Gravity = -9.81f;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         internal static void Reset() { touching.Clear(); }
@@ -115,8 +116,12 @@ namespace UnityEngine
                     foreach (Rigidbody rb in go.GetComponents<Rigidbody>())
                         if (!rb.isKinematic)
                         {
+                            if (rb.useGravity) rb.velocity += Vector3.up * Gravity * dt;
                             if (rb.drag > 0) rb.velocity *= Math.Max(0f, 1f - rb.drag * dt);
-                            rb.transform.position += rb.velocity * dt;
+                            Vector3 p = rb.transform.position + rb.velocity * dt;
+                            // The floor is flat at height 0 everywhere; a falling body stops on it.
+                            if (rb.useGravity && p.y < 0) { p.y = 0; rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z); }
+                            rb.transform.position = p;
                         }
 
             List<Collider> colliders = Active();

@@ -13,7 +13,9 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
+        [SerializeField] float fill = 1f;
+        /// <summary>Kept between 0 and 1; a fill that is not a number shows nothing.</summary>
+        public float fillAmount { get { return fill; } set { fill = float.IsNaN(value) ? 0f : Mathf.Clamp01(value); } }
     }
 
     public class Text : Graphic
