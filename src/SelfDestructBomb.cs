@@ -174,6 +174,11 @@ public class SelfDestructBomb : Weapon
         }
     }
 
+    // A thrown bomb has no parent, so the base recoil return would snap it to the world origin.
+    public override void RecoilReturn()
+    {
+    }
+
     private void TravelToTarget()
     {
 

@@ -107,7 +107,7 @@ namespace Host
             plasma.GetComponent<BoxCollider>().enabled = false;
             PlasmaBall = plasma.gameObject;
 
-            RailShot = Shot<Bullet>("RailShot", 2, 30, 3, 0.2f).gameObject;
+            RailShot = Shot<Bullet>("RailShot", 2, 20, 3, 0.2f).gameObject;
             Bouncer(RailShot, 1.2f).AddComponent<ProjectileBounce2>();
 
             Rifle = Gun<Rifle>("Rifle", 0.2f, Bullet);
