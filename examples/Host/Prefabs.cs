@@ -74,10 +74,9 @@ namespace Host
                 Pickups();
 
 
-                Enemies = new[] { Walker() };
+                EnemyKinds();
                 ArcadeRow = ScoreRow(false);
                 VersusRow = ScoreRow(true);
-                Turret = Enemy("Turret", 3, 0, new State[] { ScriptableObject.CreateInstance<IdleState>() });
 
                 Players = new GameObject[Characters.Length];
                 for (int i = 0; i < Characters.Length; i++) Players[i] = Player(Characters[i]);
@@ -92,34 +91,6 @@ namespace Host
             gun.normalMaterial = Material(name);
             gun.transparentMaterial = Material(name + "Transparent");
             gun.meshRenderer = gun.gameObject.AddComponent<MeshRenderer>();
-        }
-
-        static GameObject Enemy(string name, int health, float speed, State[] states)
-        {
-            GameObject go = Make(name, Root.transform, true, "Enemy");
-            var enemy = go.AddComponent<EnemyController>();
-            enemy.EnemyName = name;
-            enemy.health = health;
-            enemy.speed = speed;
-            enemy.agent = go.AddComponent<NavMeshAgent>();
-            enemy.EnemySight = ~0;
-            var all = new List<State>(states) { ScriptableObject.CreateInstance<IdleState>(), ScriptableObject.CreateInstance<EnemyDeathState>() };
-            enemy.States = all.ToArray();
-            go.AddComponent<Animator>();
-            Box(go, new Vector3(1, 2, 1), true);
-            go.AddComponent<Rigidbody>().isKinematic = true;
-            return go;
-        }
-
-        /// <summary>The basic enemy: it walks at the nearest player, then charges, and hurts what it touches.</summary>
-        static GameObject Walker()
-        {
-            return Enemy("Walker", 3, 3, new State[]
-            {
-                ScriptableObject.CreateInstance<ZombieWalkState>(),
-                ScriptableObject.CreateInstance<ChargeState>(),
-                ScriptableObject.CreateInstance<CloseCombatState>(),
-            });
         }
 
         /// <summary>A scoreboard row: one text per column the scoreboard fills.</summary>

@@ -1,0 +1,147 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class EnemyTests
+    {
+        static GameObject Player() { return GameManager.instance.players[0]; }
+
+        /// <summary>An arcade level with no waves and an enemy of the given kind placed ahead of player 1.</summary>
+        static EnemyController Place(Host.Game game, GameObject prefab, float distance, float yaw = 0)
+        {
+            SpawnManager.instance.enabled = false;
+            Player().GetComponent<Player>().health = 1000;
+            GameObject enemy = Object.Instantiate(prefab, Player().transform.position + new Vector3(0, 0, distance), Quaternion.Euler(0, yaw, 0));
+            return enemy.GetComponent<EnemyController>();
+        }
+
+        /// <summary>Runs frames for the given time and lists the states the enemy went through.</summary>
+        static List<string> Watch(Host.Game game, EnemyController enemy, float seconds)
+        {
+            var seen = new List<string>();
+            for (int i = 0; i < seconds * 60 && enemy; i++)
+            {
+                Play.Type(game, "wait " + (1f / 60f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                if (enemy && (seen.Count == 0 || seen[seen.Count - 1] != enemy.CurrentState.GetType().Name)) seen.Add(enemy.CurrentState.GetType().Name);
+            }
+            return seen;
+        }
+
+        [Fact]
+        public void TheWalkerWalksChargesAndHurtsWhatItTouches()
+        {
+            var game = Play.StartLevel();
+            EnemyController walker = Place(game, Host.Prefabs.Walker, 8);
+            List<string> states = Watch(game, walker, 6);
+            Assert.Equal("ZombieWalkState", states[0]);
+            Assert.Contains("ChargeState", states);
+            Assert.True(Vector3.Distance(walker.transform.position, Player().transform.position) < 2);
+            Assert.True(Player().GetComponent<Player>().health < 1000);
+        }
+
+        [Fact]
+        public void TheHunterShootsInSightSearchesWhenItIsLostAndPatrolsAgain()
+        {
+            var game = Play.StartLevel();
+            EnemyController hunter = Place(game, Host.Prefabs.Hunter, 10);
+            List<string> states = Watch(game, hunter, 2);
+            Assert.Equal(new[] { "HunterPatrolState", "ShootState" }, states.Take(2));
+            Assert.True(hunter.agent.isStopped);
+            Assert.True(Player().GetComponent<Player>().health < 1000);
+
+            hunter.speed = 0;
+            hunter.agent.speed = 0;
+            Player().transform.position = hunter.transform.position - hunter.transform.forward * 17;
+            states = Watch(game, hunter, 11);
+            Assert.Equal(new[] { "SearchState", "HunterPatrolState" }, states.Take(2));
+        }
+
+        [Fact]
+        public void TheHeavySweepsItsMinigunAndReaimsWhenThePlayerIsClose()
+        {
+            var game = Play.StartLevel();
+            EnemyController heavy = Place(game, Host.Prefabs.Heavy, 8, 180);
+            List<string> states = Watch(game, heavy, 5);
+            Assert.Equal(new[] { "HunterPatrolState", "MinigunState", "ChangeAimState", "MinigunState" }, states.Take(4));
+            Assert.True(Player().GetComponent<Player>().health < 1000);
+        }
+
+        [Fact]
+        public void TheSelfDestructRobotBlowsUpAtItsTargetOrWhenShotDead()
+        {
+            var game = Play.StartLevel();
+            EnemyController robot = Place(game, Host.Prefabs.SelfDestructRobot, 8, 180);
+            Watch(game, robot, 3);
+            Assert.False(robot);
+            Assert.Equal(997, Player().GetComponent<Player>().health);
+            Assert.Equal(1, GameManager.instance.numberofKilledEnemies);
+
+            robot = Place(game, Host.Prefabs.SelfDestructRobot, 20, 180);
+            Play.Type(game, "wait 0.1");
+            robot.TakeDamage(2);
+            Play.Type(game, "wait 0.1");
+            Assert.False(robot);
+            Assert.Equal(2, GameManager.instance.numberofKilledEnemies);
+        }
+
+        [Fact]
+        public void TheTurretsLasersHurtInTheirLineThenItTurns()
+        {
+            var game = Play.StartLevel();
+            EnemyController turret = Place(game, Host.Prefabs.Turret, 6, 180);
+            Play.Type(game, "wait 0.1");
+            Assert.IsType<LaserState>(turret.CurrentState);
+            Assert.Equal(999, Player().GetComponent<Player>().health);
+            Assert.InRange(turret.GetComponentsInChildren<LineRenderer>()[0].GetPosition(1).z, 5.5f, 7.5f);
+            List<string> states = Watch(game, turret, 6);
+            Assert.Equal(new[] { "LaserState", "RotateState", "LaserState" }, states.Take(3));
+            Assert.Equal(225f, turret.transform.eulerAngles.y, 1);
+        }
+
+        [Fact]
+        public void ADeadEnemyCountsOnceFallsDropsAndIsGoneTurretsDoNotCount()
+        {
+            var game = Play.StartLevel();
+            EnemyController heavy = Place(game, Host.Prefabs.Heavy, 20, 180);
+            GameObject shield = heavy.transform.Find("Shield").gameObject;
+            Play.Type(game, "wait 0.1");
+            heavy.TakeDamage(8);
+            Play.Type(game, "wait 0.1");
+            Assert.IsType<EnemyDeathState>(heavy.CurrentState);
+            Assert.Equal(1, GameManager.instance.numberofKilledEnemies);
+            Assert.False(heavy.GetComponent<Collider>().enabled);
+            Assert.False(heavy.transform.Find("Bone").GetComponent<Rigidbody>().isKinematic);
+            Assert.False(shield);
+            Assert.Single(Object.FindObjectsOfType<UltimateResourceDrop>());
+            Play.Type(game, "wait 10");
+            Assert.False(heavy);
+
+            EnemyController turret = Place(game, Host.Prefabs.Turret, 20);
+            Play.Type(game, "wait 0.1");
+            turret.TakeDamage(3);
+            Play.Type(game, "wait 0.1");
+            Assert.False(turret);
+            Assert.Equal(1, GameManager.instance.numberofKilledEnemies);
+        }
+
+        [Fact]
+        public void SlowHalvesTheSpeedForTwoSecondsAndTheClosestPlayerIsChosen()
+        {
+            var game = Play.StartLevel();
+            EnemyController walker = Place(game, Host.Prefabs.Walker, 8);
+            Play.Type(game, "wait 0.1");
+            walker.Slow();
+            Assert.Equal(1.5f, walker.agent.speed);
+            Play.Type(game, "wait 2.1");
+            Assert.Equal(3f, walker.agent.speed);
+
+            Assert.Equal(Player().transform.position, walker.GetClosestPlayerPosition(walker.transform));
+            GameManager.instance.activePlayers.Clear();
+            Assert.Equal(Vector3.zero, walker.GetClosestPlayerPosition(walker.transform));
+            Assert.Null(walker.GetClosestPlayer(walker.transform));
+        }
+    }
+}
