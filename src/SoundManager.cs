@@ -299,6 +299,7 @@ public class SoundManager : MonoBehaviour
         // Returned so the caller can stop or destroy the looping source itself.
         GameObject audioObject = Instantiate(audioObjectPrefab, position, Quaternion.Euler(Vector3.zero));
         audioObject.GetComponent<AudioObject>().source.clip = GetAudioClip(sound);
+        audioObject.GetComponent<AudioObject>().SetLoop(true);
         audioObject.GetComponent<AudioObject>().source.Play();
         audioObject.GetComponent<AudioObject>().SetDigetic(true);
         return audioObject;

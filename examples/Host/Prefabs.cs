@@ -16,7 +16,7 @@ namespace Host
 
         public static GameObject Root;
         public static GameObject AudioObject, FloatingText, Bullet, Impact, Rifle, Room, PickUp, Crate, Barrel, Turret;
-        public static GameObject UltimateResource, Hat, ArcadeRow, VersusRow;
+        public static GameObject UltimateResource, Hat, ArcadeRow, VersusRow, BeamStart, BeamMiddle, BeamEnd;
         public static GameObject[] Enemies;
         public static GameObject[] Players;
         public static ParticleSystem[] Particles;
@@ -41,7 +41,8 @@ namespace Host
                 for (int i = 0; i < effects.Length; i++)
                 {
                     Particles[i] = Make(effects[i], Root.transform).AddComponent<ParticleSystem>();
-                    Particles[i].gameObject.AddComponent<Expire>().seconds = Particles[i].duration;
+                    if (i == 1) Particles[i].gameObject.AddComponent<flashScript>();
+                    else Particles[i].gameObject.AddComponent<Expire>().seconds = Particles[i].duration;
                 }
                 Impact = Particles[2].gameObject;
 
@@ -55,6 +56,7 @@ namespace Host
 
                 PickUp = Make("PickUp", Root.transform, true, "Pickup");
                 PickUp.AddComponent<PickUp>().duration = 10;
+                PickUp.AddComponent<Rotate>();
                 Box(PickUp, Vector3.one, true);
 
                 Crate = Make("Crate", Root.transform, true, "Pushable");
@@ -71,6 +73,9 @@ namespace Host
 
                 UltimateResource = Make("UltimateResource", Root.transform);
                 Hat = Make("Hat", Root.transform, true, "Tomteluva");
+                BeamStart = BeamPiece("BeamStart");
+                BeamMiddle = BeamPiece("BeamMiddle");
+                BeamEnd = BeamPiece("BeamEnd");
                 Pickups();
 
 
@@ -91,6 +96,14 @@ namespace Host
             gun.normalMaterial = Material(name);
             gun.transparentMaterial = Material(name + "Transparent");
             gun.meshRenderer = gun.gameObject.AddComponent<MeshRenderer>();
+        }
+
+        /// <summary>A piece of the ice beam: a sprite the beam measures.</summary>
+        static GameObject BeamPiece(string name)
+        {
+            GameObject piece = Make(name, Root.transform);
+            piece.AddComponent<SpriteRenderer>().sprite = Sprite(name);
+            return piece;
         }
 
         /// <summary>A scoreboard row: one text per column the scoreboard fills.</summary>

@@ -115,7 +115,7 @@ namespace Host
                     else if (c is Image image && image.enabled && (image.sprite != null || image.fillAmount != 1f))
                         s.AppendLine(Path(go) + ": " + (image.sprite != null ? "[" + image.sprite.name + "]" : "")
                             + (image.fillAmount != 1f ? " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : ""));
-                    else if (c is AudioSource a && a.enabled && a.isPlaying && a.playing != null) s.AppendLine("sound: " + a.playing.name);
+                    else if (c is AudioSource a && a.enabled && a.audible && a.playing != null) s.AppendLine("sound: " + a.playing.name);
                 }
             }
             foreach (string label in GUI.labels) s.AppendLine("label: " + label);

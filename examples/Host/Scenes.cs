@@ -147,7 +147,9 @@ namespace Host
                 ui.slots[i] = slot.gameObject;
                 Panel(Image(lobby, "Arrows" + (i + 1), Sprite("Arrows"), false).gameObject);
             }
-            Panel(Text(lobby, "Info", "All ready! Press X to start", false).gameObject);
+            var info = Text(lobby, "Info", "All ready! Press X to start", false);
+            info.gameObject.AddComponent<FlashingText>().flashSpeed = 2;
+            Panel(info.gameObject);
             Panel(Text(lobby, "BackPanel", "Press O to go back", false).gameObject);
             if (versus)
             {
@@ -278,6 +280,25 @@ namespace Host
             pickups.UltimateAttackPrefab = Prefabs.Ultimate;
 
             Make("XmasMode").AddComponent<XmasMode>().tomteLuva = Prefabs.Hat;
+
+            // What a click on the screen lands on: a plane under the floor.
+            var floor = Make("Floor", null, true, "Floor");
+            floor.transform.position = new Vector3(0, -1.6f, 0);
+            Box(floor, new Vector3(200, 1, 200));
+            var drone = Make("Drone");
+            drone.AddComponent<NavMeshAgent>().speed = 8;
+            drone.AddComponent<MoveToClickPoint>();
+            drone.AddComponent<ClickForParticleSystem>().number = 2;
+
+            Make("FPS").AddComponent<FPS_Display>();
+            cameraObject.AddComponent<VisualRadar>();
+            var sentry = Make("Sentry");
+            sentry.transform.SetPositionAndRotation(new Vector3(0, 1, -2), Quaternion.Euler(0, 150, 0));
+            sentry.AddComponent<EnemyAim>();
+            var beam = Make("IceBeam").AddComponent<IceBeamTest>();
+            beam.laserStart = Prefabs.BeamStart;
+            beam.laserMiddle = Prefabs.BeamMiddle;
+            beam.laserEnd = Prefabs.BeamEnd;
         }
     }
 }

@@ -23,10 +23,14 @@ namespace UnityEngine
         [NonSerialized] internal AudioClip playing;
         [NonSerialized] float startAt = -1f, endAt = -1f;
 
+        /// <summary>True from Play, PlayOneShot or PlayDelayed until the clip ends (a looping clip never ends).</summary>
         public bool isPlaying
         {
-            get { return startAt >= 0 && Time.unscaledTime >= startAt && (loop && playing == clip || Time.unscaledTime < endAt); }
+            get { return startAt >= 0 && (loop && playing == clip || Time.unscaledTime < endAt); }
         }
+
+        /// <summary>Whether it is sounding now: playing and past PlayDelayed's delay.</summary>
+        internal bool audible { get { return isPlaying && Time.unscaledTime >= startAt; } }
 
         public void Play() { PlayDelayed(0f); }
         public void PlayDelayed(float delay)

@@ -284,6 +284,7 @@ namespace UnityEngine
             objects.Clear(); pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
             fixedAccumulator = 0; loading = 0;
             Time.Reset(); Input.Reset(); Physics.Reset(); SceneManagement.SceneManager.Reset();
+            Screen.Reset(); QualitySettings.level = 0;
             GUI.labels.Clear();
         }
     }

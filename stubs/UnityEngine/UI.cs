@@ -102,6 +102,7 @@ namespace UnityEngine
             new Resolution { width = 1920, height = 1080, refreshRate = 60 },
         };
         public static Resolution currentResolution { get; private set; } = resolutions[2];
+        internal static void Reset() { currentResolution = resolutions[2]; fullScreen = true; }
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             currentResolution = new Resolution { width = width, height = height, refreshRate = currentResolution.refreshRate };
@@ -111,7 +112,7 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        public static int level { get; private set; }
+        public static int level { get; internal set; }
         public static void SetQualityLevel(int index) { level = index; }
     }
 

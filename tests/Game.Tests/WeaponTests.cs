@@ -185,7 +185,7 @@ namespace Game.Tests
             GameObject bomb = GameManager.instance.players[1].GetComponent<Player>().currentWeapon;
             Play.Type(game, "press DS4_Shoot2", "wait 5");
             Assert.Equal(bomb, Player().GetComponent<Player>().currentWeapon);
-            Assert.Equal(Player().GetComponent<Player>().weaponSpawnPoint, bomb.transform.parent);
+            Assert.Same(Player().GetComponent<Player>().weaponSpawnPoint, bomb.transform.parent);
             Play.Type(game, "wait 8");
             Assert.False(bomb);
             Assert.Equal(7, Player().GetComponent<Player>().health);
