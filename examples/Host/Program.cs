@@ -95,7 +95,7 @@ namespace Host
 
         static object Convert(string arg, Type type)
         {
-            if (type == typeof(GameObject)) return GameObject.Find(arg);
+            if (type == typeof(GameObject)) return GameObject.Find(arg) ?? Prefabs.Root.transform.Find(arg)?.gameObject;
             if (type == typeof(bool)) return arg == "1" || arg.ToLowerInvariant() == "true";
             return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
         }
