@@ -40,7 +40,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public float mass = 1f;
-        public float drag;
         public bool isKinematic;
         public bool useGravity = true;
         public bool detectCollisions = true;
@@ -117,7 +116,6 @@ namespace UnityEngine
                         if (!rb.isKinematic)
                         {
                             if (rb.useGravity) rb.velocity += Vector3.up * Gravity * dt;
-                            if (rb.drag > 0) rb.velocity *= Math.Max(0f, 1f - rb.drag * dt);
                             Vector3 p = rb.transform.position + rb.velocity * dt;
                             // The floor is flat at height 0 everywhere; a falling body stops on it.
                             if (rb.useGravity && p.y < 0) { p.y = 0; rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z); }

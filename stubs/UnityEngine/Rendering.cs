@@ -48,7 +48,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity = 1f;
-        public Color color = Color.white;
     }
 
     /// <summary>Plays for its duration (or until stopped when it loops); particles are not simulated.</summary>
