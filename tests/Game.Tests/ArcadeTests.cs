@@ -24,6 +24,7 @@ namespace Game.Tests
             Assert.Contains("EnemyInfo/Kills: 1", after);
             Assert.Contains("PlayerUI-1/ScorePanel/Score: 3", after);
             Assert.Equal(1, ScoreManager.scoreList[1].GetKills());
+            Assert.Equal(3, ScoreManager.scoreList[1].GetEnemyHits());
         }
 
         [Fact]

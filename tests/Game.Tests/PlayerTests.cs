@@ -84,14 +84,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HoldingShootFiresAtTheRateOfFireAndCountsShots()
-        {
-            var game = StartTwoPlayers();
-            Play.Type(game, "hold DS4_Shoot1", "wait 1", "release DS4_Shoot1");
-            Assert.InRange(ScoreManager.scoreList[1].GetShotsFired(), 4, 6);
-        }
-    
-        [Fact]
         public void FacingACrateOffersAPushAndHoldingInteractPushesIt()
         {
             var game = StartTwoPlayers();

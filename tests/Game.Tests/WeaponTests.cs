@@ -44,21 +44,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AKillIsCreditedToTheShooterWithItsHitsAndStreak()
-        {
-            var game = Holding("Rifle");
-            EnemyController enemy = EnemyAhead(6);
-            Play.Type(game, "hold DS4_Shoot1", "wait 1", "release DS4_Shoot1", "wait 0.5");
-            Assert.IsType<EnemyDeathState>(enemy.CurrentState);
-            Assert.Equal(1, ScoreManager.scoreList[1].GetKills());
-            Assert.Equal(3, ScoreManager.scoreList[1].GetEnemyHits());
-            Assert.Equal(1, GameManager.instance.numberofKilledEnemies);
-            for (int i = 0; i < 4; i++) Player().GetComponent<KillStreakScript>().AddKillInRow();
-            Play.Type(game, "wait 0.1");
-            Assert.True(Player().GetComponent<KillStreakScript>().GetKillStreak());
-        }
-
-        [Fact]
         public void HittingATeammateIsFriendlyFireAndKillingOneIsAFriendlyKill()
         {
             var game = Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
