@@ -6,7 +6,6 @@ namespace Game.Tests
 {
     public class ArcadeTests
     {
-        static GameObject Player() { return GameManager.instance.players[0]; }
 
         [Fact]
         public void ShootingAnEnemyDeadCountsTheKillOnThePanelAndTheScore()
@@ -17,9 +16,9 @@ namespace Game.Tests
             Assert.Contains("LevelInfo/Number: 1", start);
             Assert.Contains("EnemyInfo/Kills: 0", start);
             Assert.Contains("EnemyInfo/TotalEnemies: 6", start);
-            Assert.Equal(new Vector3(-3, 0, 6), Player().transform.position);
+            Assert.Equal(new Vector3(-3, 0, 6), Play.Player().transform.position);
 
-            Object.Instantiate(SpawnManager.instance.enemies[0], Player().transform.position + new Vector3(0, 0, 6), Quaternion.identity);
+            Object.Instantiate(SpawnManager.instance.enemies[0], Play.Player().transform.position + new Vector3(0, 0, 6), Quaternion.identity);
             string after = Play.Type(game, "hold DS4_Shoot1", "wait 1", "release DS4_Shoot1", "show");
             Assert.Contains("EnemyInfo/Kills: 1", after);
             Assert.Contains("PlayerUI-1/ScorePanel/Score: 3", after);
@@ -50,7 +49,7 @@ namespace Game.Tests
             Assert.NotEqual(room, SpawnManager.instance.CurrentLevel);
             Assert.Equal(2, GameManager.instance.Level);
 
-            Player().transform.position = room.transform.GetChild(0).position;
+            Play.Player().transform.position = room.transform.GetChild(0).position;
             string next = Play.Type(game, "wait 3.5", "show");
             Assert.DoesNotContain("LevelComplete", next);
             Assert.Contains("LevelInfo/Number: 2", next);
@@ -59,7 +58,7 @@ namespace Game.Tests
 
             GameObject newRoom = SpawnManager.instance.CurrentLevel;
             Assert.False(newRoom.transform.Find("BackDoor").gameObject.activeSelf);
-            Player().transform.position = newRoom.transform.Find("Entrance").position;
+            Play.Player().transform.position = newRoom.transform.Find("Entrance").position;
             Play.Type(game, "wait 0.5");
             Assert.True(newRoom.transform.Find("BackDoor").gameObject.activeSelf);
         }
@@ -68,22 +67,21 @@ namespace Game.Tests
         public void DeadPlayersGetTheirHealthBackWhenTheLevelIsComplete()
         {
             var game = Play.StartLevel();
-            Player().GetComponent<Player>().health = 0;
-            Player().transform.position = new Vector3(100, 0, 0);
+            Play.Player().GetComponent<Player>().health = 0;
+            Play.Player().transform.position = new Vector3(100, 0, 0);
             Play.Type(game, "wait 0.1");
-            Assert.IsType<DeathState>(Player().GetComponent<PlayerController>().CurrentState);
+            Assert.IsType<DeathState>(Play.Player().GetComponent<PlayerController>().CurrentState);
             Time.timeScale = 1;
             GameManager.instance.numberofKilledEnemies = SpawnManager.instance.numberOfEnemies;
             Play.Type(game, "wait 0.1");
-            Assert.Equal(10, Player().GetComponent<Player>().health);
-            Assert.IsType<NormalState>(Player().GetComponent<PlayerController>().CurrentState);
+            Assert.Equal(10, Play.Player().GetComponent<Player>().health);
+            Assert.IsType<NormalState>(Play.Player().GetComponent<PlayerController>().CurrentState);
         }
 
         [Fact]
         public void TheEnemyTotalGrowsWithThePlayersAndWavesComeInTwosOrThrees()
         {
-            var game = Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
-                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2", "press DS4_Interact1", "wait 3.1");
+            var game = Play.StartTwo("PlayArcade", "3.1");
             Assert.Contains("EnemyInfo/TotalEnemies: 7", game.Screen());
             Assert.InRange(SpawnManager.instance.numberOfBasicEnemies, 4, 5);
         }
@@ -92,7 +90,7 @@ namespace Game.Tests
         public void PickupsDropWhileTheLevelRunsAndVanishAfterTheirTime()
         {
             var game = Play.StartLevel();
-            Player().GetComponent<Player>().health = 1000;
+            Play.Player().GetComponent<Player>().health = 1000;
             Play.Type(game, "wait 10.5");
             GameObject[] drops = GameObject.FindGameObjectsWithTag("Pickup");
             Assert.NotEmpty(drops);
@@ -105,7 +103,7 @@ namespace Game.Tests
         {
             var game = Play.StartLevel();
             SpawnManager.instance.enabled = false;
-            Player().GetComponent<Player>().health = 1000;
+            Play.Player().GetComponent<Player>().health = 1000;
             var spawner = Object.FindObjectOfType<SpawnPoint>();
             spawner.SetEnemySpawn(3);
             Play.Type(game, "wait 12");
@@ -123,7 +121,7 @@ namespace Game.Tests
             string resumed = Play.Type(game, "press DS4_Cancel_All", "show");
             Assert.DoesNotContain("PausPanel", resumed);
 
-            Player().GetComponent<Player>().health = 0;
+            Play.Player().GetComponent<Player>().health = 0;
             string over = Play.Type(game, "wait 0.2", "show");
             Assert.Contains("Canvas/GameOver", over);
             Assert.Contains("ArcadeRow(Clone)/Deaths: 1", over);

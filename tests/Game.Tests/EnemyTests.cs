@@ -7,14 +7,13 @@ namespace Game.Tests
 {
     public class EnemyTests
     {
-        static GameObject Player() { return GameManager.instance.players[0]; }
 
         /// <summary>An arcade level with no waves and an enemy of the given kind placed ahead of player 1.</summary>
         static EnemyController Place(Host.Game game, GameObject prefab, float distance, float yaw = 0)
         {
             SpawnManager.instance.enabled = false;
-            Player().GetComponent<Player>().health = 1000;
-            GameObject enemy = Object.Instantiate(prefab, Player().transform.position + new Vector3(0, 0, distance), Quaternion.Euler(0, yaw, 0));
+            Play.Player().GetComponent<Player>().health = 1000;
+            GameObject enemy = Object.Instantiate(prefab, Play.Player().transform.position + new Vector3(0, 0, distance), Quaternion.Euler(0, yaw, 0));
             return enemy.GetComponent<EnemyController>();
         }
 
@@ -38,8 +37,8 @@ namespace Game.Tests
             List<string> states = Watch(game, walker, 6);
             Assert.Equal("ZombieWalkState", states[0]);
             Assert.Contains("ChargeState", states);
-            Assert.True(Vector3.Distance(walker.transform.position, Player().transform.position) < 2);
-            Assert.True(Player().GetComponent<Player>().health < 1000);
+            Assert.True(Vector3.Distance(walker.transform.position, Play.Player().transform.position) < 2);
+            Assert.True(Play.Player().GetComponent<Player>().health < 1000);
         }
 
         [Fact]
@@ -50,11 +49,11 @@ namespace Game.Tests
             List<string> states = Watch(game, hunter, 2);
             Assert.Equal(new[] { "HunterPatrolState", "ShootState" }, states.Take(2));
             Assert.True(hunter.agent.isStopped);
-            Assert.True(Player().GetComponent<Player>().health < 1000);
+            Assert.True(Play.Player().GetComponent<Player>().health < 1000);
 
             hunter.speed = 0;
             hunter.agent.speed = 0;
-            Player().transform.position = hunter.transform.position - hunter.transform.forward * 17;
+            Play.Player().transform.position = hunter.transform.position - hunter.transform.forward * 17;
             states = Watch(game, hunter, 11);
             Assert.Equal(new[] { "SearchState", "HunterPatrolState" }, states.Take(2));
         }
@@ -66,7 +65,7 @@ namespace Game.Tests
             EnemyController heavy = Place(game, Host.Prefabs.Heavy, 8, 180);
             List<string> states = Watch(game, heavy, 5);
             Assert.Equal(new[] { "HunterPatrolState", "MinigunState", "ChangeAimState", "MinigunState" }, states.Take(4));
-            Assert.True(Player().GetComponent<Player>().health < 1000);
+            Assert.True(Play.Player().GetComponent<Player>().health < 1000);
         }
 
         [Fact]
@@ -76,7 +75,7 @@ namespace Game.Tests
             EnemyController robot = Place(game, Host.Prefabs.SelfDestructRobot, 8, 180);
             Watch(game, robot, 3);
             Assert.False(robot);
-            Assert.Equal(997, Player().GetComponent<Player>().health);
+            Assert.Equal(997, Play.Player().GetComponent<Player>().health);
             Assert.Equal(1, GameManager.instance.numberofKilledEnemies);
 
             robot = Place(game, Host.Prefabs.SelfDestructRobot, 20, 180);
@@ -94,7 +93,7 @@ namespace Game.Tests
             EnemyController turret = Place(game, Host.Prefabs.Turret, 6, 180);
             Play.Type(game, "wait 0.1");
             Assert.IsType<LaserState>(turret.CurrentState);
-            Assert.Equal(999, Player().GetComponent<Player>().health);
+            Assert.Equal(999, Play.Player().GetComponent<Player>().health);
             Assert.InRange(turret.GetComponentsInChildren<LineRenderer>()[0].GetPosition(1).z, 5.5f, 7.5f);
             List<string> states = Watch(game, turret, 6);
             Assert.Equal(new[] { "LaserState", "RotateState", "LaserState" }, states.Take(3));
@@ -138,7 +137,7 @@ namespace Game.Tests
             Play.Type(game, "wait 2.1");
             Assert.Equal(3f, walker.agent.speed);
 
-            Assert.Equal(Player().transform.position, walker.GetClosestPlayerPosition(walker.transform));
+            Assert.Equal(Play.Player().transform.position, walker.GetClosestPlayerPosition(walker.transform));
             GameManager.instance.activePlayers.Clear();
             Assert.Equal(Vector3.zero, walker.GetClosestPlayerPosition(walker.transform));
             Assert.Null(walker.GetClosestPlayer(walker.transform));

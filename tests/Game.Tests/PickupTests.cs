@@ -6,13 +6,7 @@ namespace Game.Tests
 {
     public class PickupTests
     {
-        static GameObject Player(int index = 0) { return GameManager.instance.players[index]; }
 
-        static Host.Game Quiet(Host.Game game)
-        {
-            SpawnManager.instance.enabled = false;
-            return game;
-        }
 
         static void DropAt(GameObject prefab, GameObject player)
         {
@@ -22,10 +16,10 @@ namespace Game.Tests
         [Fact]
         public void WalkingIntoADropGivesATierItemNeverTheOneJustGiven()
         {
-            var game = Quiet(Play.StartLevel());
-            DropAt(SpawnManager.instance.PickUp, Player());
+            var game = Play.Quiet(Play.StartLevel());
+            DropAt(SpawnManager.instance.PickUp, Play.Player());
             string first = Play.Type(game, "axis J_DS4_LeftHorizontal1 1", "wait 0.5", "axis J_DS4_LeftHorizontal1 0", "show");
-            GameObject given = Player().GetComponent<Player>().currentPickUp;
+            GameObject given = Play.Player().GetComponent<Player>().currentPickUp;
             string name = given.GetComponent<Item>().GetItemType();
             Assert.Contains("FloatingText(Clone): " + name, first);
             Assert.Contains(PickUpManager.instance.CurrentPickUpList[0].name, given.name);
@@ -36,7 +30,7 @@ namespace Game.Tests
             for (int i = 0; i < 5; i++)
             {
                 GameObject before = tier[0];
-                PickUpManager.instance.OnPickUp(Player());
+                PickUpManager.instance.OnPickUp(Play.Player());
                 Assert.NotEqual(before, tier[0]);
             }
         }
@@ -53,17 +47,16 @@ namespace Game.Tests
                 Assert.Equal(Host.Prefabs.Tiers[tier], PickUpManager.instance.CurrentPickUpList);
             }
 
-            Play.Start("call MainMenu.PlayDeathmatch", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
-                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2", "press DS4_Interact1", "wait 0.2");
+            Play.StartTwo("PlayDeathmatch", "0.2");
             Assert.Equal(Host.Prefabs.Tiers[3], PickUpManager.instance.CurrentPickUpList);
         }
 
         [Fact]
         public void SpeedShieldAndInvertedControlsAreUndoneAfterTheDuration()
         {
-            var game = Quiet(Play.StartLevel());
-            var player = Player().GetComponent<Player>();
-            var agent = Player().GetComponent<UnityEngine.AI.NavMeshAgent>();
+            var game = Play.Quiet(Play.StartLevel());
+            var player = Play.Player().GetComponent<Player>();
+            var agent = Play.Player().GetComponent<UnityEngine.AI.NavMeshAgent>();
             Play.Type(game, "give 1 DoubleSpeed", "wait 0.1");
             Assert.Equal(10f, agent.speed);
             Assert.Equal(0.1f, player.GetRateOfFire(), 3);
@@ -80,36 +73,35 @@ namespace Game.Tests
             Assert.Equal(1f, player.timeToBeInvincible);
 
             Play.Type(game, "give 1 InvertedController", "wait 0.1");
-            Assert.True(Player().GetComponent<PlayerController>().invertedMovement);
+            Assert.True(Play.Player().GetComponent<PlayerController>().invertedMovement);
             Play.Type(game, "wait 10");
-            Assert.False(Player().GetComponent<PlayerController>().invertedMovement);
+            Assert.False(Play.Player().GetComponent<PlayerController>().invertedMovement);
         }
 
         [Fact]
         public void AurasHealTheTeamSlowAndBurnOthersCreditedToTheOwner()
         {
-            var game = Quiet(Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
-                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2", "press DS4_Interact1", "wait 0.2"));
-            Player(0).GetComponent<Player>().health = 5;
-            Player(1).GetComponent<Player>().health = 5;
+            var game = Play.Quiet(Play.StartTwo("PlayArcade", "0.2"));
+            Play.Player(0).GetComponent<Player>().health = 5;
+            Play.Player(1).GetComponent<Player>().health = 5;
             Play.Type(game, "give 1 GainLife", "wait 1.5");
-            Assert.Equal(7, Player(0).GetComponent<Player>().health);
-            Assert.Equal(7, Player(1).GetComponent<Player>().health);
+            Assert.Equal(7, Play.Player(0).GetComponent<Player>().health);
+            Assert.Equal(7, Play.Player(1).GetComponent<Player>().health);
             Play.Type(game, "wait 9");
-            Assert.Null(Player(0).GetComponentInChildren<GainLife>());
-            Assert.Equal(10, Player(0).GetComponent<Player>().health);
+            Assert.Null(Play.Player(0).GetComponentInChildren<GainLife>());
+            Assert.Equal(10, Play.Player(0).GetComponent<Player>().health);
 
-            Player(0).GetComponent<Player>().health = 1000;
-            GameObject enemy = Object.Instantiate(SpawnManager.instance.enemies[0], Player(0).transform.position + new Vector3(0, 0, 2), Quaternion.identity);
+            Play.Player(0).GetComponent<Player>().health = 1000;
+            GameObject enemy = Object.Instantiate(SpawnManager.instance.enemies[0], Play.Player(0).transform.position + new Vector3(0, 0, 2), Quaternion.identity);
             var controller = enemy.GetComponent<EnemyController>();
             Play.Type(game, "give 1 FreezeAura", "wait 0.2");
             Assert.Equal(0.75f, controller.speed);
-            Assert.Equal(1, Player(1).GetComponent<Player>().speed);
+            Assert.Equal(1, Play.Player(1).GetComponent<Player>().speed);
             Play.Type(game, "wait 12.5");
             Assert.Equal(3f, controller.speed);
-            Assert.Equal(5, Player(1).GetComponent<Player>().speed);
+            Assert.Equal(5, Play.Player(1).GetComponent<Player>().speed);
 
-            enemy.transform.position = Player(0).transform.position + new Vector3(0, 0, 2);
+            enemy.transform.position = Play.Player(0).transform.position + new Vector3(0, 0, 2);
             Play.Type(game, "give 1 FireAura", "wait 1.3");
             Assert.Equal(2, controller.health);
             Assert.Equal(1, ScoreManager.scoreList[1].GetEnemyHits());
@@ -119,15 +111,15 @@ namespace Game.Tests
         [Fact]
         public void DropsFillTheUltimateThatIsUsedOnceAndEmptiesAfterTheDuration()
         {
-            var game = Quiet(Play.StartLevel());
-            var player = Player().GetComponent<Player>();
+            var game = Play.Quiet(Play.StartLevel());
+            var player = Play.Player().GetComponent<Player>();
             player.UltimateResource = 8;
-            DropAt(SpawnManager.instance.UltimateResource, Player());
+            DropAt(SpawnManager.instance.UltimateResource, Play.Player());
             Play.Type(game, "axis J_DS4_LeftHorizontal1 1", "wait 0.5", "axis J_DS4_LeftHorizontal1 0");
             Assert.Equal(9, player.UltimateResource);
             Assert.Contains("PlayerPanel1/Ult:  fill 0.9", game.Screen());
 
-            DropAt(SpawnManager.instance.UltimateResource, Player());
+            DropAt(SpawnManager.instance.UltimateResource, Play.Player());
             string ready = Play.Type(game, "axis J_DS4_LeftHorizontal1 1", "wait 0.5", "axis J_DS4_LeftHorizontal1 0", "show");
             Assert.Contains("FloatingText(Clone): ULTIMATE READY", ready);
             Assert.Contains("PlayerPanel1/Ulti-Text: ULTIMATE READY", ready);
@@ -136,7 +128,7 @@ namespace Game.Tests
             Assert.Contains("FloatingText(Clone): ULTIMATE USED", used);
             Assert.Contains("sound: UltimateMusic", used);
             Assert.DoesNotContain("sound: ArcadeMusic", used);
-            Assert.Single(Player().GetComponentsInChildren<FireAura>());
+            Assert.Single(Play.Player().GetComponentsInChildren<FireAura>());
             Assert.Equal("UltimateAttack", player.currentPickUp.tag);
 
             string after = Play.Type(game, "wait 10", "show");
@@ -149,11 +141,11 @@ namespace Game.Tests
         [Fact]
         public void ADropOnAKillStreakGivesTwoPoints()
         {
-            var game = Quiet(Play.StartLevel());
-            for (int i = 0; i < 5; i++) Player().GetComponent<KillStreakScript>().AddKillInRow();
-            DropAt(SpawnManager.instance.UltimateResource, Player());
+            var game = Play.Quiet(Play.StartLevel());
+            for (int i = 0; i < 5; i++) Play.Player().GetComponent<KillStreakScript>().AddKillInRow();
+            DropAt(SpawnManager.instance.UltimateResource, Play.Player());
             Play.Type(game, "axis J_DS4_LeftHorizontal1 1", "wait 0.5", "axis J_DS4_LeftHorizontal1 0");
-            Assert.Equal(2, Player().GetComponent<Player>().UltimateResource);
+            Assert.Equal(2, Play.Player().GetComponent<Player>().UltimateResource);
         }
     }
 }

@@ -7,32 +7,30 @@ namespace Game.Tests
     {
         static Host.Game StartTwoPlayers()
         {
-            var game = Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
-                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2", "press DS4_Interact1", "wait 0.2");
+            var game = Play.StartTwo("PlayArcade", "0.2");
             SpawnManager.instance.enabled = false;
             return game;
         }
 
-        static GameObject Player(int index) { return GameManager.instance.players[index]; }
 
         [Fact]
         public void ADownedPlayerIsRevivedByATeammateHoldingInteract()
         {
             var game = StartTwoPlayers();
-            Player(1).GetComponent<Player>().DamagePlayer(10);
-            Player(0).transform.position = Player(1).transform.position + new Vector3(1.5f, 0, 0);
+            Play.Player(1).GetComponent<Player>().DamagePlayer(10);
+            Play.Player(0).transform.position = Play.Player(1).transform.position + new Vector3(1.5f, 0, 0);
             string down = Play.Type(game, "wait 0.1", "show");
-            Assert.IsType<DeathState>(Player(1).GetComponent<PlayerController>().CurrentState);
+            Assert.IsType<DeathState>(Play.Player(1).GetComponent<PlayerController>().CurrentState);
             Assert.Contains("Medic(Clone)/InteractText: Hold (X) to Revive", down);
             Assert.Equal(1, ScoreManager.scoreList[2].GetDeaths());
 
             Play.Type(game, "hold DS4_Interact1", "wait 1", "release DS4_Interact1", "wait 0.1");
-            Assert.IsType<DeathState>(Player(1).GetComponent<PlayerController>().CurrentState);
-            Assert.IsType<NormalState>(Player(0).GetComponent<PlayerController>().CurrentState);
+            Assert.IsType<DeathState>(Play.Player(1).GetComponent<PlayerController>().CurrentState);
+            Assert.IsType<NormalState>(Play.Player(0).GetComponent<PlayerController>().CurrentState);
 
             string revived = Play.Type(game, "hold DS4_Interact1", "wait 2.2", "release DS4_Interact1", "wait 0.1", "show");
-            Assert.IsType<NormalState>(Player(1).GetComponent<PlayerController>().CurrentState);
-            Assert.Equal(10, Player(1).GetComponent<Player>().health);
+            Assert.IsType<NormalState>(Play.Player(1).GetComponent<PlayerController>().CurrentState);
+            Assert.Equal(10, Play.Player(1).GetComponent<Player>().health);
             Assert.Equal(1, ScoreManager.scoreList[1].GetRevives());
             Assert.DoesNotContain("Medic(Clone)/HealthBar", revived);
         }
@@ -41,7 +39,7 @@ namespace Game.Tests
         public void AHitHurtsOnceWhileInvincibleAndZeroOrBelowIsDeath()
         {
             var game = StartTwoPlayers();
-            var player = Player(0).GetComponent<Player>();
+            var player = Play.Player(0).GetComponent<Player>();
             Assert.True(player.DamagePlayer(3));
             Assert.True(player.DamagePlayer(3));
             string hurt = Play.Type(game, "wait 0.05", "show");
@@ -54,29 +52,29 @@ namespace Game.Tests
             Assert.False(player.DamagePlayer(9));
             Assert.Equal(-2, player.health);
             Play.Type(game, "wait 0.1");
-            Assert.IsType<DeathState>(Player(0).GetComponent<PlayerController>().CurrentState);
-            Assert.False(Player(0).transform.Find("SpawnPoint/CrossHair").gameObject.activeSelf);
+            Assert.IsType<DeathState>(Play.Player(0).GetComponent<PlayerController>().CurrentState);
+            Assert.False(Play.Player(0).transform.Find("SpawnPoint/CrossHair").gameObject.activeSelf);
         }
 
         [Fact]
         public void TheStickMovesThePlayerAtTheAgentSpeedAndInvertedMovementReversesIt()
         {
             var game = StartTwoPlayers();
-            float x = Player(0).transform.position.x;
+            float x = Play.Player(0).transform.position.x;
             Play.Type(game, "axis J_DS4_LeftHorizontal1 1", "wait 1", "axis J_DS4_LeftHorizontal1 0");
-            Assert.InRange(Player(0).transform.position.x - x, 4.8f, 5.3f);
+            Assert.InRange(Play.Player(0).transform.position.x - x, 4.8f, 5.3f);
 
-            Player(0).GetComponent<PlayerController>().invertedMovement = true;
-            x = Player(0).transform.position.x;
+            Play.Player(0).GetComponent<PlayerController>().invertedMovement = true;
+            x = Play.Player(0).transform.position.x;
             Play.Type(game, "axis J_DS4_LeftHorizontal1 1", "wait 1", "axis J_DS4_LeftHorizontal1 0");
-            Assert.InRange(x - Player(0).transform.position.x, 4.8f, 5.3f);
+            Assert.InRange(x - Play.Player(0).transform.position.x, 4.8f, 5.3f);
 
             Play.Type(game, "axis J_DS4_RightHorizontal1 0.2", "wait 0.5");
-            Assert.InRange(Player(0).transform.eulerAngles.y, -0.5f, 0.5f);
+            Assert.InRange(Play.Player(0).transform.eulerAngles.y, -0.5f, 0.5f);
             Play.Type(game, "axis J_DS4_RightHorizontal1 1", "wait 1", "axis J_DS4_RightHorizontal1 0");
-            Assert.InRange(Player(0).transform.eulerAngles.y, 89f, 91f);
+            Assert.InRange(Play.Player(0).transform.eulerAngles.y, 89f, 91f);
 
-            var player = Player(0).GetComponent<Player>();
+            var player = Play.Player(0).GetComponent<Player>();
             player.Slow();
             Assert.Equal(4, player.speed);
             Play.Type(game, "wait 2.1");
@@ -87,7 +85,7 @@ namespace Game.Tests
         public void FacingACrateOffersAPushAndHoldingInteractPushesIt()
         {
             var game = StartTwoPlayers();
-            GameObject crate = Object.Instantiate(SpawnManager.instance.objectsToSpawn[0], Player(0).transform.position + new Vector3(0, 0, 1.8f), Quaternion.identity);
+            GameObject crate = Object.Instantiate(SpawnManager.instance.objectsToSpawn[0], Play.Player(0).transform.position + new Vector3(0, 0, 1.8f), Quaternion.identity);
             string offered = Play.Type(game, "wait 0.1", "show");
             Assert.Contains("Soldier(Clone)/InteractText: Hold (X) to Push", offered);
 

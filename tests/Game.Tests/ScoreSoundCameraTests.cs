@@ -8,24 +8,18 @@ namespace Game.Tests
 {
     public class ScoreSoundCameraTests
     {
-        static GameObject Player(int index = 0) { return GameManager.instance.players[index]; }
 
-        static Host.Game Quiet(Host.Game game)
-        {
-            SpawnManager.instance.enabled = false;
-            return game;
-        }
 
         [Fact]
         public void ArcadeScoreDoublesOnAStreakAndNeverDropsBelowZero()
         {
-            var game = Quiet(Play.StartLevel());
+            var game = Play.Quiet(Play.StartLevel());
             ScoreManager.instance.AddHitToEnemy(1);
             ScoreManager.instance.AddDeathToPlayer(1);
             ScoreManager.instance.AddDeathToPlayer(1);
             Assert.Equal(0, ScoreManager.scoreList[1].GetTotalScore());
 
-            for (int i = 0; i < 5; i++) Player().GetComponent<KillStreakScript>().AddKillInRow();
+            for (int i = 0; i < 5; i++) Play.Player().GetComponent<KillStreakScript>().AddKillInRow();
             string streak = Play.Type(game, "wait 0.1", "show");
             ScoreManager.instance.AddHitToEnemy(1);
             Assert.Equal(2, ScoreManager.scoreList[1].GetTotalScore());
@@ -38,7 +32,7 @@ namespace Game.Tests
         [Fact]
         public void AccuracyCountsEnemyHitsInArcadeAndPlayerHitsInVersus()
         {
-            Quiet(Play.StartLevel());
+            Play.Quiet(Play.StartLevel());
             var score = ScoreManager.scoreList[1];
             for (int i = 0; i < 4; i++) score.AddShotsFired();
             score.AddEnemyHits();
@@ -52,8 +46,7 @@ namespace Game.Tests
             score.AddDeath();
             Assert.Equal(1.5f, score.GetPvpKD());
 
-            Play.Start("call MainMenu.PlayDeathmatch", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
-                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2", "press DS4_Interact1", "wait 0.2");
+            Play.StartTwo("PlayDeathmatch", "0.2");
             ScoreManager.scoreList[1] = score;
             Assert.Equal(50f, score.GetShotAccuracy());
             Assert.Equal(-2 + 3, score.GetPvpScore());
@@ -62,7 +55,7 @@ namespace Game.Tests
         [Fact]
         public void TheScoreboardRebuildsOnlyWhenAScoreChanged()
         {
-            var game = Quiet(Play.StartLevel());
+            var game = Play.Quiet(Play.StartLevel());
             UIManager.instance.GetPanel("ScoreBoardPanel").SetActive(true);
             ScoreManager.instance.AddShotsFired(1);
             Play.Type(game, "wait 0.1");
@@ -107,22 +100,21 @@ namespace Game.Tests
             Assert.DoesNotContain("Music", voice);
             Assert.Contains("sound: ArcadeMusic", Play.Type(game, "wait 1.2", "show"));
 
-            game = Play.Start("call MainMenu.PlayDeathmatch", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
-                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2", "press DS4_Interact1", "wait 2.5");
+            game = Play.StartTwo("PlayDeathmatch", "2.5");
             Assert.Contains("sound: VersusMusic", game.Screen());
         }
 
         [Fact]
         public void TheCameraFollowsThePlayersWithinItsClampsAndZoomsWithTheirSpread()
         {
-            var game = Quiet(Play.StartLevel());
+            var game = Play.Quiet(Play.StartLevel());
             Camera camera = Camera.main;
             var follow = camera.GetComponent<CameraFollowPlayers>();
-            Player().transform.position = new Vector3(10, 0, 20);
+            Play.Player().transform.position = new Vector3(10, 0, 20);
             Play.Type(game, "wait 5");
             Assert.Equal(10f, camera.transform.position.x, 0);
             Assert.Equal(15f, camera.transform.position.z, 0);
-            Player().transform.position = new Vector3(60, 0, 20);
+            Play.Player().transform.position = new Vector3(60, 0, 20);
             Play.Type(game, "wait 5");
             Assert.Equal(20f, camera.transform.position.x, 0);
             float size = camera.orthographicSize;
@@ -130,10 +122,9 @@ namespace Game.Tests
             SpawnManager.instance.SpawnRooms(SpawnManager.instance.CurrentLevel.transform.GetChild(0));
             Assert.Equal(85f, follow.ClampPositionMax.z);
 
-            game = Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
-                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2", "press DS4_Interact1", "wait 0.2");
-            Quiet(game);
-            Player(1).transform.position = Player(0).transform.position + new Vector3(30, 0, 0);
+            game = Play.StartTwo("PlayArcade", "0.2");
+            Play.Quiet(game);
+            Play.Player(1).transform.position = Play.Player(0).transform.position + new Vector3(30, 0, 0);
             Play.Type(game, "wait 5");
             Assert.True(Camera.main.orthographicSize > 20);
         }
@@ -141,8 +132,7 @@ namespace Game.Tests
         [Fact]
         public void InVersusTheDepthClampsNarrowWithTheZoom()
         {
-            var game = Play.Start("call MainMenu.PlayDeathmatch", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
-                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2", "press DS4_Interact1", "wait 0.5");
+            var game = Play.StartTwo("PlayDeathmatch", "0.5");
             var follow = Camera.main.GetComponent<CameraFollowPlayers>();
             float size = Camera.main.orthographicSize;
             Assert.InRange(follow.ClampPositionMin.z - (-5f + size / 5f), -0.01f, 0.01f);
@@ -152,10 +142,10 @@ namespace Game.Tests
         [Fact]
         public void SquarePutsHatsOnAndTakesThemOff()
         {
-            var game = Quiet(Play.StartLevel());
+            var game = Play.Quiet(Play.StartLevel());
             Play.Type(game, "press DS4_Square1");
             GameObject hat = GameObject.FindGameObjectWithTag("Tomteluva");
-            Assert.Same(Player().transform.Find("HatSpot"), hat.transform.parent);
+            Assert.Same(Play.Player().transform.Find("HatSpot"), hat.transform.parent);
             Play.Type(game, "press DS4_Square1");
             Assert.Empty(GameObject.FindGameObjectsWithTag("Tomteluva"));
         }

@@ -8,7 +8,6 @@ namespace Game.Tests
 {
     public class SmallScriptTests
     {
-        static GameObject Player() { return GameManager.instance.players[0]; }
 
         [Fact]
         public void TheLobbyPromptFlashesAndTheLevelShowsItsFrameRate()
@@ -23,7 +22,7 @@ namespace Game.Tests
             string level = Play.Type(game, "press DS4_Interact1", "wait 2", "show");
             Assert.Contains("label: 16.7 ms (60 fps)", level);
             Assert.Contains("Soldier(Clone)/PlayerTag: P1", level);
-            Assert.Equal(Color.red, Player().GetComponentInChildren<SpriteRenderer>().color);
+            Assert.Equal(Color.red, Play.Player().GetComponentInChildren<SpriteRenderer>().color);
         }
 
         [Fact]
@@ -79,7 +78,7 @@ namespace Game.Tests
         {
             var game = Play.StartLevel();
             Play.Type(game, "give 1 Watergun");
-            var water = Player().GetComponent<Player>().currentWeapon.GetComponent<WaterScript>();
+            var water = Play.Player().GetComponent<Player>().currentWeapon.GetComponent<WaterScript>();
             water.ShootWater();
             Assert.True(water.GetComponent<ParticleSystem>().isPlaying);
             water.StopWater();
@@ -92,7 +91,7 @@ namespace Game.Tests
                 Assert.InRange(p.z, -6, -2);
                 Assert.Equal(0f, p.y);
             }
-            Transform t = Player().transform;
+            Transform t = Play.Player().transform;
             t.LerpObject(Vector3.right);
             Assert.True(t.eulerAngles.y > 0 && t.eulerAngles.y < 90);
         }

@@ -8,36 +8,34 @@ namespace Game.Tests
         /// <summary>Two players join the versus lobby, take the given rules and start.</summary>
         static Host.Game StartMatch(bool timeRules)
         {
-            var game = Play.Start("call MainMenu.PlayDeathmatch", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
-                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2");
+            var game = Play.JoinTwo("PlayDeathmatch");
             if (timeRules) Play.Type(game, "press DS4_Triangle_All");
             Play.Type(game, "press DS4_Interact1", "wait 0.5");
             return game;
         }
 
-        static GameObject Player(int index) { return GameManager.instance.players[index]; }
 
         [Fact]
         public void TimeRulesCountDownThenTheTopScorerWinsWhenTheTimerRunsOut()
         {
             var game = StartMatch(true);
             Assert.Contains("Canvas/TimerPanel: 3", game.Screen());
-            Assert.True(Player(0).GetComponent<PlayerController>().lockedInput);
+            Assert.True(Play.Player(0).GetComponent<PlayerController>().lockedInput);
 
             string fight = Play.Type(game, "wait 3", "show");
             Assert.Contains("Canvas/PVPTime: 15", fight);
-            Assert.False(Player(0).GetComponent<PlayerController>().lockedInput);
+            Assert.False(Play.Player(0).GetComponent<PlayerController>().lockedInput);
             Assert.DoesNotContain("TimerPanel", Play.Type(game, "wait 1", "show"));
 
-            Vector3 spawn = Player(1).transform.position;
-            Player(1).transform.position += new Vector3(0, 0, 3);
+            Vector3 spawn = Play.Player(1).transform.position;
+            Play.Player(1).transform.position += new Vector3(0, 0, 3);
             Play.Type(game, "axis J_DS4_RightHorizontal1 0.5", "axis J_DS4_RightVertical1 0.75", "wait 0.5",
                 "axis J_DS4_RightHorizontal1 0", "axis J_DS4_RightVertical1 0", "hold DS4_Shoot1", "wait 2", "release DS4_Shoot1");
-            Assert.IsType<DeathState>(Player(1).GetComponent<PlayerController>().CurrentState);
+            Assert.IsType<DeathState>(Play.Player(1).GetComponent<PlayerController>().CurrentState);
 
             Play.Type(game, "wait 6.2");
-            Assert.IsType<NormalState>(Player(1).GetComponent<PlayerController>().CurrentState);
-            Assert.Equal(spawn, Player(1).transform.position);
+            Assert.IsType<NormalState>(Play.Player(1).GetComponent<PlayerController>().CurrentState);
+            Assert.Equal(spawn, Play.Player(1).transform.position);
 
             string over = Play.Type(game, "wait 5", "show");
             Assert.Contains("Canvas/GameOver: Player1 wins! Final score: 1", over);
@@ -52,7 +50,7 @@ namespace Game.Tests
             string start = Play.Type(game, "wait 3", "show");
             Assert.Contains("PlayerUI-2/StocksPanel/Stock3: [Stock]", start);
 
-            Player(1).GetComponent<Player>().DamagePlayer(2);
+            Play.Player(1).GetComponent<Player>().DamagePlayer(2);
             string first = Play.Type(game, "wait 0.1", "show");
             Assert.Equal(2, ScoreManager.playerStocks[2]);
             Assert.DoesNotContain("PlayerUI-2/StocksPanel/Stock3", first);
@@ -61,9 +59,9 @@ namespace Game.Tests
             for (int death = 2; death <= 3; death++)
             {
                 Play.Type(game, "wait 6.2");
-                Assert.IsType<NormalState>(Player(1).GetComponent<PlayerController>().CurrentState);
-                Player(1).GetComponent<Player>().invincible = false;
-                Player(1).GetComponent<Player>().DamagePlayer(2);
+                Assert.IsType<NormalState>(Play.Player(1).GetComponent<PlayerController>().CurrentState);
+                Play.Player(1).GetComponent<Player>().invincible = false;
+                Play.Player(1).GetComponent<Player>().DamagePlayer(2);
                 Play.Type(game, "wait 0.1");
             }
             Assert.Equal(0, ScoreManager.playerStocks[2]);
@@ -72,7 +70,7 @@ namespace Game.Tests
 
             Time.timeScale = 1;
             Play.Type(game, "wait 7");
-            Assert.IsType<DeathState>(Player(1).GetComponent<PlayerController>().CurrentState);
+            Assert.IsType<DeathState>(Play.Player(1).GetComponent<PlayerController>().CurrentState);
         }
 
         [Fact]

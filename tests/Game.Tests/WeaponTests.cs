@@ -15,11 +15,10 @@ namespace Game.Tests
             return game;
         }
 
-        static GameObject Player() { return GameManager.instance.players[0]; }
 
         static EnemyController EnemyAhead(float distance)
         {
-            GameObject enemy = Object.Instantiate(SpawnManager.instance.enemies[0], Player().transform.position + new Vector3(0, 0, distance), Quaternion.identity);
+            GameObject enemy = Object.Instantiate(SpawnManager.instance.enemies[0], Play.Player().transform.position + new Vector3(0, 0, distance), Quaternion.identity);
             enemy.GetComponent<EnemyController>().speed = 0;
             return enemy.GetComponent<EnemyController>();
         }
@@ -46,11 +45,10 @@ namespace Game.Tests
         [Fact]
         public void HittingATeammateIsFriendlyFireAndKillingOneIsAFriendlyKill()
         {
-            var game = Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
-                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2", "press DS4_Interact1", "wait 0.2");
+            var game = Play.StartTwo("PlayArcade", "0.2");
             SpawnManager.instance.enabled = false;
             GameObject other = GameManager.instance.players[1];
-            other.transform.position = Player().transform.position + new Vector3(0, 0, 4);
+            other.transform.position = Play.Player().transform.position + new Vector3(0, 0, 4);
             Play.Type(game, "press DS4_Shoot1", "wait 0.5");
             Assert.Equal(9, other.GetComponent<Player>().health);
             Assert.Equal(1, ScoreManager.scoreList[1].GetFriendlyFire());
@@ -69,15 +67,15 @@ namespace Game.Tests
             var game = Holding("Rifle");
             var shield = new GameObject("Shield") { tag = "Shield" };
             shield.AddComponent<BoxCollider>().size = new Vector3(4, 2, 0.5f);
-            shield.transform.position = Player().transform.position + new Vector3(0, 1, 3);
+            shield.transform.position = Play.Player().transform.position + new Vector3(0, 1, 3);
             Play.Type(game, "press DS4_Shoot1", "wait 0.3");
             Assert.Equal(0, Count("Bullet(Clone)"));
             Assert.True(shield);
             Assert.Equal(1, Count("BulletWallImpact(Clone)"));
             Object.Destroy(shield);
 
-            GameObject first = Object.Instantiate(Host.Prefabs.Barrel, Player().transform.position + new Vector3(0, 0, 5), Quaternion.identity);
-            GameObject second = Object.Instantiate(Host.Prefabs.Barrel, Player().transform.position + new Vector3(3, 0, 6), Quaternion.identity);
+            GameObject first = Object.Instantiate(Host.Prefabs.Barrel, Play.Player().transform.position + new Vector3(0, 0, 5), Quaternion.identity);
+            GameObject second = Object.Instantiate(Host.Prefabs.Barrel, Play.Player().transform.position + new Vector3(3, 0, 6), Quaternion.identity);
             Play.Type(game, "wait 0.3", "press DS4_Shoot1", "wait 0.5");
             Assert.False(first);
             Assert.False(second);
@@ -92,16 +90,16 @@ namespace Game.Tests
             {
                 var wall = new GameObject("Wall") { tag = "Wall" };
                 wall.AddComponent<BoxCollider>().size = new Vector3(10, 4, 1);
-                wall.transform.position = new Vector3(Player().transform.position.x, 1, z);
+                wall.transform.position = new Vector3(Play.Player().transform.position.x, 1, z);
             }
-            Projectile rail = Object.Instantiate(Host.Prefabs.RailShot, new Vector3(Player().transform.position.x, 1, 13), Quaternion.identity).GetComponent<Projectile>();
+            Projectile rail = Object.Instantiate(Host.Prefabs.RailShot, new Vector3(Play.Player().transform.position.x, 1, 13), Quaternion.identity).GetComponent<Projectile>();
             Play.Type(game, "wait 0.15");
             Assert.True(rail.GetComponent<Rigidbody>().velocity.z < 0);
             Play.Type(game, "wait 1.5");
             Assert.Null(rail.GetComponentInChildren<ProjectileBounce2>());
             Assert.False(rail);
 
-            PlasmaBall ball = Object.Instantiate(Host.Prefabs.PlasmaBall, new Vector3(Player().transform.position.x, 1, 13), Quaternion.identity).GetComponent<PlasmaBall>();
+            PlasmaBall ball = Object.Instantiate(Host.Prefabs.PlasmaBall, new Vector3(Play.Player().transform.position.x, 1, 13), Quaternion.identity).GetComponent<PlasmaBall>();
             Play.Type(game, "wait 0.4");
             Assert.True(ball);
             Assert.True(ball.GetComponent<Rigidbody>().velocity.z < 0);
@@ -141,7 +139,7 @@ namespace Game.Tests
             Assert.Equal(2, enemy.health);
 
             Play.Type(game, "give 1 Watergun", "hold DS4_Shoot1");
-            ParticleSystem water = Player().GetComponent<Player>().currentWeapon.GetComponent<ParticleSystem>();
+            ParticleSystem water = Play.Player().GetComponent<Player>().currentWeapon.GetComponent<ParticleSystem>();
             Assert.True(water.isPlaying);
             Play.Type(game, "release DS4_Shoot1");
             Assert.False(water.isPlaying);
@@ -151,7 +149,7 @@ namespace Game.Tests
         public void TheTimeBombExplodesAfterItsFuse()
         {
             var game = Holding("TimeBomb");
-            GameObject bomb = Player().GetComponent<Player>().currentWeapon;
+            GameObject bomb = Play.Player().GetComponent<Player>().currentWeapon;
             Play.Type(game, "press DS4_Shoot1", "wait 2.5");
             Assert.True(bomb);
             Assert.Null(bomb.transform.parent);
@@ -163,17 +161,16 @@ namespace Game.Tests
         [Fact]
         public void TheSelfDestructBombFliesToAnotherPlayerAndSticks()
         {
-            var game = Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1",
-                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "press DS4_Interact2", "press DS4_Interact1", "wait 0.2");
+            var game = Play.StartTwo("PlayArcade", "0.2");
             SpawnManager.instance.enabled = false;
             Play.Type(game, "give 2 SelfDestructBomb", "wait 0.2");
             GameObject bomb = GameManager.instance.players[1].GetComponent<Player>().currentWeapon;
             Play.Type(game, "press DS4_Shoot2", "wait 5");
-            Assert.Equal(bomb, Player().GetComponent<Player>().currentWeapon);
-            Assert.Same(Player().GetComponent<Player>().weaponSpawnPoint, bomb.transform.parent);
+            Assert.Equal(bomb, Play.Player().GetComponent<Player>().currentWeapon);
+            Assert.Same(Play.Player().GetComponent<Player>().weaponSpawnPoint, bomb.transform.parent);
             Play.Type(game, "wait 8");
             Assert.False(bomb);
-            Assert.Equal(7, Player().GetComponent<Player>().health);
+            Assert.Equal(7, Play.Player().GetComponent<Player>().health);
         }
 
         [Fact]
@@ -183,7 +180,7 @@ namespace Game.Tests
             Assert.Contains("WeaponIcon: [RailgunIcon]", game.Screen());
             string after = Play.Type(game, "wait 10.1", "show");
             Assert.Contains("WeaponIcon: [RifleIcon]", after);
-            Assert.True(Player().GetComponent<Player>().StartWeapon.activeSelf);
+            Assert.True(Play.Player().GetComponent<Player>().StartWeapon.activeSelf);
         }
     }
 }
