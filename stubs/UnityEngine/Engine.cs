@@ -68,10 +68,12 @@ namespace UnityEngine
         }
         static MethodInfo FindMethodWithArgument(Type type, string name)
         {
-            for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            if (methods.TryGetValue((type, name + "(arg)"), out MethodInfo found)) return found;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (m.Name == name && m.GetParameters().Length == 1) return m;
-            return null;
+                    if (m.Name == name && m.GetParameters().Length == 1) { found = m; break; }
+            methods[(type, name + "(arg)")] = found;
+            return found;
         }
 
         internal static void Send(Component c, string message, object argument = null)
