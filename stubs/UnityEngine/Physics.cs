@@ -144,9 +144,11 @@ namespace UnityEngine
                     Deliver(a, message, b);
                     Deliver(b, message, a);
                 }
-                else if (fresh)
+                else
                 {
+                    // Solid bodies are kept apart on every step; the message is for the first contact.
                     Resolve(a, b);
+                    if (!fresh) continue;
                     Deliver(a, "OnCollisionEnter", MakeCollision(a, b));
                     Deliver(b, "OnCollisionEnter", MakeCollision(b, a));
                 }

@@ -92,9 +92,17 @@ namespace Game.Tests
             Play.Type(game, "hold DS4_Interact1", "wait 0.1");
             Assert.True(crate.GetComponent<Moveable>().beingPushed);
             Assert.False(crate.GetComponent<Rigidbody>().isKinematic);
+            float z = crate.transform.position.z;
+            Play.Type(game, "axis J_DS4_LeftVertical1 1", "wait 1");
+            Assert.InRange(crate.transform.position.z - z, 4f, 5.5f);
+            Assert.True(crate.transform.position.z - Play.Player(0).transform.position.z >= 1.5f);
+
             Play.Type(game, "release DS4_Interact1", "wait 0.1");
             Assert.False(crate.GetComponent<Moveable>().beingPushed);
             Assert.True(crate.GetComponent<Rigidbody>().isKinematic);
+            z = crate.transform.position.z;
+            Play.Type(game, "wait 1");
+            Assert.Equal(z, crate.transform.position.z);
         }
     }
 }

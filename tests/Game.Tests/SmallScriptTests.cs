@@ -44,9 +44,9 @@ namespace Game.Tests
         {
             var game = Play.StartLevel();
             SpawnManager.instance.enabled = false;
-            GameObject drop = UnityEngine.Object.Instantiate(SpawnManager.instance.PickUp, new Vector3(10, 0, 10), Quaternion.identity);
+            GameObject drop = SpawnManager.instance.Spawn(SpawnManager.instance.PickUp);
             Play.Type(game, "hold DS4_Shoot1", "wait 0.5");
-            Assert.NotEqual(Quaternion.identity, drop.transform.rotation);
+            Assert.InRange(drop.transform.eulerAngles.y, 3f, 7f);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "MuzzleFlash(Clone)");
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<LineRenderer>(), l => l.name == "New Game Object");
             Play.Type(game, "release DS4_Shoot1", "wait 1.2");
