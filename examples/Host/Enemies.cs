@@ -57,6 +57,9 @@ namespace Host
             Heavy = Enemy("Heavy", 8, 2, true, State<HunterPatrolState>(), State<ChangeAimState>(), minigun);
             EnemyGun<Minigun>(Heavy, "Minigun", 0.1f);
             var shield = Make("Shield", Heavy.transform, true, "Shield");
+            // The shield has a layer of its own that the Heavy's sight leaves out, or it would block the view.
+            shield.layer = 8;
+            Heavy.GetComponent<EnemyController>().EnemySight = ~(1 << shield.layer);
             shield.transform.localPosition = new Vector3(0, 1, 0.8f);
             Box(shield, new Vector3(2, 2, 0.2f), true);
             shield.AddComponent<HeavyBotShield>();

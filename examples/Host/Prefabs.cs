@@ -73,6 +73,7 @@ namespace Host
 
                 UltimateResource = Make("UltimateResource", Root.transform);
                 Hat = Make("Hat", Root.transform, true, "Tomteluva");
+                Hat.AddComponent<SpriteRenderer>().sprite = Sprite("Hat");
                 BeamStart = BeamPiece("BeamStart");
                 BeamMiddle = BeamPiece("BeamMiddle");
                 BeamEnd = BeamPiece("BeamEnd");

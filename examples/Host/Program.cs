@@ -43,6 +43,15 @@ namespace Host
         {
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return "";
+            try { return Run(words); }
+            catch (Exception e)
+            {
+                return "cannot " + line.Trim() + ": " + (e is IndexOutOfRangeException ? "a value is missing" : e.Message) + "\n";
+            }
+        }
+
+        string Run(string[] words)
+        {
             switch (words[0])
             {
                 case "wait": Wait(Float(words[1])); break;
@@ -70,7 +79,9 @@ namespace Host
         /// <summary>Hands player N the named item the way a pickup does.</summary>
         static void Give(int playerNumber, string item)
         {
-            GameObject player = GameManager.instance.GetPlayerBasedOnPlayerNumber(playerNumber);
+            GameObject player = GameManager.instance == null ? null : GameManager.instance.GetPlayerBasedOnPlayerNumber(playerNumber);
+            if (player == null) throw new ArgumentException("no player " + playerNumber + " in a game");
+            if (!Prefabs.Items.ContainsKey(item)) throw new ArgumentException("no item " + item);
             GameObject[] list = PickUpManager.instance.CurrentPickUpList;
             PickUpManager.instance.CurrentPickUpList = new[] { Prefabs.Items[item] };
             PickUpManager.instance.OnPickUp(player);
@@ -100,13 +111,17 @@ namespace Host
             return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>The scene's name, then every text, image and playing sound that is on the screen.</summary>
+        /// <summary>The scene's name, where the camera, players, live enemies and crates are, then every text, image, sprite and playing sound on the screen.</summary>
         public string Screen()
         {
             var s = new StringBuilder();
             s.AppendLine("== " + SceneManager.GetActiveScene().name + " ==");
+            if (Camera.main != null) s.AppendLine("camera at " + Vec(Camera.main.transform.position, true));
             foreach (GameObject go in Engine.AllObjects().Where(g => g.activeInHierarchy))
             {
+                Collider body = go.GetComponent<Collider>();
+                if (go.CompareTag("Player") || go.CompareTag("Pushable") || go.CompareTag("Enemy") && body != null && body.enabled)
+                    s.AppendLine(go.name + " at " + Vec(go.transform.position, false));
                 foreach (Component c in go.GetComponents<Component>())
                 {
                     if (c is TMP_Text t && t.enabled && t.text.Length > 0)
@@ -115,11 +130,18 @@ namespace Host
                     else if (c is Image image && image.enabled && (image.sprite != null || image.fillAmount != 1f))
                         s.AppendLine(Path(go) + ": " + (image.sprite != null ? "[" + image.sprite.name + "]" : "")
                             + (image.fillAmount != 1f ? " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : ""));
+                    else if (c is SpriteRenderer r && r.enabled && r.sprite != null) s.AppendLine(Path(go) + ": [" + r.sprite.name + "]");
                     else if (c is AudioSource a && a.enabled && a.audible && a.playing != null) s.AppendLine("sound: " + a.playing.name);
                 }
             }
             foreach (string label in GUI.labels) s.AppendLine("label: " + label);
             return s.ToString();
+        }
+
+        static string Vec(Vector3 v, bool height)
+        {
+            string f(float x) => x.ToString("0.#", CultureInfo.InvariantCulture);
+            return "(" + f(v.x) + ", " + (height ? f(v.y) + ", " : "") + f(v.z) + ")";
         }
 
         static string Path(GameObject go)

@@ -59,13 +59,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheHeavySweepsItsMinigunAndReaimsWhenThePlayerIsClose()
+        public void TheHeavySweepsItsMinigunFromItsAttackDistanceAndReaimsWhenThePlayerIsClose()
         {
             var game = Play.StartLevel();
-            EnemyController heavy = Place(game, Host.Prefabs.Heavy, 8, 180);
-            List<string> states = Watch(game, heavy, 5);
-            Assert.Equal(new[] { "HunterPatrolState", "MinigunState", "ChangeAimState", "MinigunState" }, states.Take(4));
+            EnemyController heavy = Place(game, Host.Prefabs.Heavy, 16, 180);
+            List<string> states = Watch(game, heavy, 3);
+            Assert.Equal(new[] { "HunterPatrolState", "MinigunState" }, states);
+            Assert.InRange(Vector3.Distance(heavy.transform.position, Play.Player().transform.position), 14f, 15f);
             Assert.True(Play.Player().GetComponent<Player>().health < 1000);
+
+            Play.Player().transform.position = heavy.transform.position + heavy.transform.forward * 8;
+            states = Watch(game, heavy, 4);
+            Assert.Equal(new[] { "ChangeAimState", "MinigunState" }, states.Take(2));
         }
 
         [Fact]

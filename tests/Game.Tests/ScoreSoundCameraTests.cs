@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -110,6 +112,12 @@ namespace Game.Tests
             var game = Play.Quiet(Play.StartLevel());
             Camera camera = Camera.main;
             var follow = camera.GetComponent<CameraFollowPlayers>();
+            string before = game.Screen();
+            string after = Play.Type(game, "axis J_DS4_LeftHorizontal1 1", "wait 1", "axis J_DS4_LeftHorizontal1 0", "wait 2", "show");
+            float X(string screen, string line) => float.Parse(Regex.Match(screen, line + @" at \(([^,]+),").Groups[1].Value, CultureInfo.InvariantCulture);
+            Assert.InRange(X(after, "Soldier\\(Clone\\)") - X(before, "Soldier\\(Clone\\)"), 4.8f, 5.3f);
+            Assert.InRange(X(after, "camera") - X(before, "camera"), 1f, 5.5f);
+
             Play.Player().transform.position = new Vector3(10, 0, 20);
             Play.Type(game, "wait 5");
             Assert.Equal(10f, camera.transform.position.x, 0);
@@ -143,11 +151,8 @@ namespace Game.Tests
         public void SquarePutsHatsOnAndTakesThemOff()
         {
             var game = Play.Quiet(Play.StartLevel());
-            Play.Type(game, "press DS4_Square1");
-            GameObject hat = GameObject.FindGameObjectWithTag("Tomteluva");
-            Assert.Same(Play.Player().transform.Find("HatSpot"), hat.transform.parent);
-            Play.Type(game, "press DS4_Square1");
-            Assert.Empty(GameObject.FindGameObjectsWithTag("Tomteluva"));
+            Assert.Contains("Soldier(Clone)/HatSpot/Hat(Clone): [Hat]", Play.Type(game, "press DS4_Square1", "show"));
+            Assert.DoesNotContain("Hat(Clone)", Play.Type(game, "press DS4_Square1", "show"));
         }
     }
 }
