@@ -267,6 +267,7 @@ public class Player : MonoBehaviour
         if (speed >= 2)
         {
             this.speed -= 1;
+            GetComponent<PlayerController>().agent.speed -= 1;
             print(speed + " är spelarens snabbhet efter slow");
             // Each slow restores one point of speed after 2 seconds; FastAgain is looked up by
             // name, so renaming it stops the restore.
@@ -277,6 +278,7 @@ public class Player : MonoBehaviour
     public void FastAgain()
     {
         this.speed += 1;
+        GetComponent<PlayerController>().agent.speed += 1;
     }
 
     /// <summary>

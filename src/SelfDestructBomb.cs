@@ -110,9 +110,8 @@ public class SelfDestructBomb : Weapon
     private void Aim()
     {
         Transform firstPersonViewPlayer = currentOwner.GetComponent<Player>().weaponSpawnPoint;
-        // Random.Range with ints excludes the upper bound, so with four players this picks from
-        // indexes 0 to 2 only.
-        int maxPlayers = GameManager.instance.activePlayers.Count - 1;
+        // Random.Range with ints excludes the upper bound, so every index can be picked.
+        int maxPlayers = GameManager.instance.activePlayers.Count;
 
         RaycastHit hit;
 

@@ -97,9 +97,13 @@ namespace Game.Tests
             Play.Type(game, "give 1 FreezeAura", "wait 0.2");
             Assert.Equal(0.75f, controller.speed);
             Assert.Equal(1, Play.Player(1).GetComponent<Player>().speed);
+            float z = Play.Player(1).transform.position.z;
+            Play.Type(game, "axis J_DS4_LeftVertical2 -1", "wait 1", "axis J_DS4_LeftVertical2 0");
+            Assert.InRange(z - Play.Player(1).transform.position.z, 0.9f, 1.2f);
             Play.Type(game, "wait 12.5");
             Assert.Equal(3f, controller.speed);
             Assert.Equal(5, Play.Player(1).GetComponent<Player>().speed);
+            Assert.Equal(5f, Play.Player(1).GetComponent<UnityEngine.AI.NavMeshAgent>().speed);
 
             enemy.transform.position = Play.Player(0).transform.position + new Vector3(0, 0, 2);
             Play.Type(game, "give 1 FireAura", "wait 1.3");

@@ -163,9 +163,11 @@ namespace Game.Tests
         {
             var game = Play.StartTwo("PlayArcade", "0.2");
             SpawnManager.instance.enabled = false;
-            Play.Type(game, "give 2 SelfDestructBomb", "wait 0.2");
-            GameObject bomb = GameManager.instance.players[1].GetComponent<Player>().currentWeapon;
-            Play.Type(game, "press DS4_Shoot2", "wait 5");
+            Play.Type(game, "give 1 SelfDestructBomb", "wait 0.5");
+            GameObject bomb = Play.Player(0).GetComponent<Player>().currentWeapon;
+            Play.Type(game, "press DS4_Shoot1", "wait 2");
+            Assert.Equal(bomb, Play.Player(1).GetComponent<Player>().currentWeapon);
+            Play.Type(game, "wait 0.5", "press DS4_Shoot2", "wait 2");
             Assert.Equal(bomb, Play.Player().GetComponent<Player>().currentWeapon);
             Assert.Same(Play.Player().GetComponent<Player>().weaponSpawnPoint, bomb.transform.parent);
             Play.Type(game, "wait 8");
