@@ -72,11 +72,10 @@ namespace Host
                 Box(Barrel, new Vector3(1, 2, 1));
 
                 UltimateResource = Make("UltimateResource", Root.transform);
-                Hat = Make("Hat", Root.transform, true, "Tomteluva");
-                Hat.AddComponent<SpriteRenderer>().sprite = Sprite("Hat");
-                BeamStart = BeamPiece("BeamStart");
-                BeamMiddle = BeamPiece("BeamMiddle");
-                BeamEnd = BeamPiece("BeamEnd");
+                Hat = SpritePiece("Hat", "Tomteluva");
+                BeamStart = SpritePiece("BeamStart");
+                BeamMiddle = SpritePiece("BeamMiddle");
+                BeamEnd = SpritePiece("BeamEnd");
                 Pickups();
 
 
@@ -99,10 +98,10 @@ namespace Host
             gun.meshRenderer = gun.gameObject.AddComponent<MeshRenderer>();
         }
 
-        /// <summary>A piece of the ice beam: a sprite the beam measures.</summary>
-        static GameObject BeamPiece(string name)
+        /// <summary>A placeholder that shows a blank sprite of its own name: the hat, or a piece of the ice beam that the beam measures.</summary>
+        static GameObject SpritePiece(string name, string tag = null)
         {
-            GameObject piece = Make(name, Root.transform);
+            GameObject piece = Make(name, Root.transform, true, tag);
             piece.AddComponent<SpriteRenderer>().sprite = Sprite(name);
             return piece;
         }

@@ -119,8 +119,7 @@ namespace Host
             if (Camera.main != null) s.AppendLine("camera at " + Vec(Camera.main.transform.position, true));
             foreach (GameObject go in Engine.AllObjects().Where(g => g.activeInHierarchy))
             {
-                Collider body = go.GetComponent<Collider>();
-                if (go.CompareTag("Player") || go.CompareTag("Pushable") || go.CompareTag("Enemy") && body != null && body.enabled)
+                if (go.CompareTag("Player") || go.CompareTag("Pushable") || go.CompareTag("Enemy") && go.GetComponent<Collider>()?.enabled == true)
                     s.AppendLine(go.name + " at " + Vec(go.transform.position, false));
                 foreach (Component c in go.GetComponents<Component>())
                 {
