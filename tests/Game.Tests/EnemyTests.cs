@@ -17,6 +17,16 @@ namespace Game.Tests
             return enemy.GetComponent<EnemyController>();
         }
 
+        /// <summary>Places an enemy of the given kind 20 units ahead of player 1 and deals it the damage a moment later.</summary>
+        static EnemyController PlaceAndHit(Host.Game game, GameObject prefab, int damage, float yaw = 0)
+        {
+            EnemyController enemy = Place(game, prefab, 20, yaw);
+            Play.Type(game, "wait 0.1");
+            enemy.TakeDamage(damage);
+            Play.Type(game, "wait 0.1");
+            return enemy;
+        }
+
         /// <summary>Runs frames for the given time and lists the states the enemy went through.</summary>
         static List<string> Watch(Host.Game game, EnemyController enemy, float seconds)
         {
@@ -83,10 +93,7 @@ namespace Game.Tests
             Assert.Equal(997, Play.Player().GetComponent<Player>().health);
             Assert.Equal(1, GameManager.instance.numberofKilledEnemies);
 
-            robot = Place(game, Host.Prefabs.SelfDestructRobot, 20, 180);
-            Play.Type(game, "wait 0.1");
-            robot.TakeDamage(2);
-            Play.Type(game, "wait 0.1");
+            robot = PlaceAndHit(game, Host.Prefabs.SelfDestructRobot, 2, 180);
             Assert.False(robot);
             Assert.Equal(2, GameManager.instance.numberofKilledEnemies);
         }
@@ -109,24 +116,17 @@ namespace Game.Tests
         public void ADeadEnemyCountsOnceFallsDropsAndIsGoneTurretsDoNotCount()
         {
             var game = Play.StartLevel();
-            EnemyController heavy = Place(game, Host.Prefabs.Heavy, 20, 180);
-            GameObject shield = heavy.transform.Find("Shield").gameObject;
-            Play.Type(game, "wait 0.1");
-            heavy.TakeDamage(8);
-            Play.Type(game, "wait 0.1");
+            EnemyController heavy = PlaceAndHit(game, Host.Prefabs.Heavy, 8, 180);
             Assert.IsType<EnemyDeathState>(heavy.CurrentState);
             Assert.Equal(1, GameManager.instance.numberofKilledEnemies);
             Assert.False(heavy.GetComponent<Collider>().enabled);
             Assert.False(heavy.transform.Find("Bone").GetComponent<Rigidbody>().isKinematic);
-            Assert.False(shield);
+            Assert.Null(heavy.transform.Find("Shield"));
             Assert.Single(Object.FindObjectsOfType<UltimateResourceDrop>());
             Play.Type(game, "wait 10");
             Assert.False(heavy);
 
-            EnemyController turret = Place(game, Host.Prefabs.Turret, 20);
-            Play.Type(game, "wait 0.1");
-            turret.TakeDamage(3);
-            Play.Type(game, "wait 0.1");
+            EnemyController turret = PlaceAndHit(game, Host.Prefabs.Turret, 3);
             Assert.False(turret);
             Assert.Equal(1, GameManager.instance.numberofKilledEnemies);
         }
