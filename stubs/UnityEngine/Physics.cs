@@ -153,14 +153,14 @@ namespace UnityEngine
                     Deliver(b, "OnCollisionEnter", MakeCollision(b, a));
                 }
             }
+            // A pair is told of its exit only when both colliders are still on and apart; one that is
+            // turned off, deactivated or destroyed inside a trigger sends no OnTriggerExit.
+            var on = new HashSet<Collider>(colliders);
             foreach (var pair in touching)
-                if (!now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger))
+                if (!now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger) && on.Contains(pair.Item1) && on.Contains(pair.Item2))
                 {
-                    if (pair.Item1 && pair.Item2)
-                    {
-                        Deliver(pair.Item1, "OnTriggerExit", pair.Item2);
-                        Deliver(pair.Item2, "OnTriggerExit", pair.Item1);
-                    }
+                    Deliver(pair.Item1, "OnTriggerExit", pair.Item2);
+                    Deliver(pair.Item2, "OnTriggerExit", pair.Item1);
                 }
             touching = now;
         }

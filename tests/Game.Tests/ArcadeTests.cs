@@ -64,6 +64,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACrateAcrossTheEntranceStaysWhenThePlayerWalksBackAndTheDoorCloses()
+        {
+            var game = Play.StartLevel();
+            GameObject room = SpawnManager.instance.CurrentLevel;
+            GameObject crate = Object.Instantiate(SpawnManager.instance.objectsToSpawn[0], room.transform.Find("Entrance").position + Vector3.forward, Quaternion.identity);
+            Play.Type(game, "wait 0.1");
+            Vector3 place = crate.transform.position;
+            string log = Play.Logged(game, "axis J_DS4_LeftVertical1 -1", "wait 2");
+            Assert.True(room.transform.Find("BackDoor").gameObject.activeSelf);
+            Assert.DoesNotContain("Exception", log);
+            Assert.Equal(place, crate.transform.position);
+            Assert.Null(crate.transform.parent);
+        }
+
+        [Fact]
         public void DeadPlayersGetTheirHealthBackWhenTheLevelIsComplete()
         {
             var game = Play.StartLevel();

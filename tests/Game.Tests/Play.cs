@@ -58,5 +58,16 @@ namespace Game.Tests
             foreach (string line in lines) output += game.Run(line);
             return output;
         }
+
+        /// <summary>Types the lines and returns what the game wrote to the console meanwhile.</summary>
+        public static string Logged(Host.Game game, params string[] lines)
+        {
+            var log = new System.IO.StringWriter();
+            System.IO.TextWriter console = System.Console.Out;
+            System.Console.SetOut(log);
+            try { Type(game, lines); }
+            finally { System.Console.SetOut(console); }
+            return log.ToString();
+        }
     }
 }

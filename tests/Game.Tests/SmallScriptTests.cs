@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -65,12 +64,7 @@ namespace Game.Tests
             Transform sentry = GameObject.Find("Sentry").transform;
             var crate = UnityEngine.Object.Instantiate(SpawnManager.instance.objectsToSpawn[0],
                 sentry.position + Quaternion.Euler(0, 30, 0) * sentry.forward * 6, Quaternion.identity);
-            var log = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(log);
-            try { Play.Type(game, "wait 0.1"); }
-            finally { Console.SetOut(console); }
-            Assert.Contains("Crate(Clone)", log.ToString());
+            Assert.Contains("Crate(Clone)", Play.Logged(game, "wait 0.1"));
         }
 
         [Fact]
