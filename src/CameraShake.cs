@@ -46,8 +46,8 @@ public class CameraShake : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            // x and y are set absolutely around world zero, not around the current position.
-            transform.position = new Vector3(x, y, originalPosition.position.z);
+            // x and y are offsets around the start pose that the shake returns to.
+            transform.localPosition = startPosition + new Vector3(x, y, 0);
 
             yield return null;
         }

@@ -54,9 +54,8 @@ public class GainLife : Passive
                 {
                     if (player.GetComponent<Controller>().CurrentState is DeathState)
                     {
-                        // Hitting a dead player stops the whole pass, so players later in the list
-                        // get no healing that tick.
-                        return;
+                        // A dead player is skipped; players later in the list are still healed.
+                        continue;
                     }
 
                     if (player.GetComponent<Player>().health < player.GetComponent<Player>().maxHealth)

@@ -12,6 +12,7 @@ public class Granade : Projectile
     public GameObject ExplosionPrefab;
     public float power = 10f;
     public float radius = 5f;
+    private bool exploded;
 
     protected override void FixedUpdate()
     {
@@ -41,6 +42,13 @@ public class Granade : Projectile
 
     public void TriggerExplosion()
     {
+        // Destroy waits for the end of the frame, so a second contact or lifetime step before it
+        // must not explode again.
+        if (exploded)
+        {
+            return;
+        }
+        exploded = true;
         Detonate();
         GameObject smallBall = Instantiate(ExplosionPrefab, gameObject.transform.position, gameObject.transform.rotation);
         // Only launchers with a spawner prefab play the explosion sound here.

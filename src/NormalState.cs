@@ -87,7 +87,7 @@ using TMPro;
         RaycastHit hit;
         // The ray starts at the player's pivot and follows its facing, so pushing needs the player
         // to aim at the object.
-        if (Physics.Raycast(_controller.gameObject.transform.position, _controller.gameObject.transform.TransformDirection(Vector3.forward), out hit, distance))
+        if (Physics.Raycast(_controller.gameObject.transform.position, _controller.gameObject.transform.TransformDirection(Vector3.forward), out hit, distance) && hit.collider.gameObject.CompareTag("Pushable"))
         {
             //Check if the hit object has tag pushable
             if(hit.collider.gameObject.CompareTag("Pushable"))

@@ -116,7 +116,15 @@ public class PlasmaBall : Projectile
             }
 
             return;
-        }      
+        }
+
+        // Armed near a wall but gone past it without a touch: disarm and scan again.
+        if (canBounce && !System.Array.Exists(Physics.OverlapSphere(transform.position, range), near => near.CompareTag("Wall")))
+        {
+            GetComponent<BoxCollider>().enabled = false;
+            canBounce = false;
+            raycast = true;
+        }
     }
 
     private void PlayHitSound()

@@ -344,7 +344,7 @@ public class Player : MonoBehaviour
         UIManager.instance.SetUIUltimate(playerNumber, UltimateResource, MaxUltimateResource);
 
         //If the player you have the max points show that your ultimate is ready to be used.
-        if (UltimateResource == MaxUltimateResource && !gotNewUlti)
+        if (UltimateResource == MaxUltimateResource && !gotNewUlti && resetedUlti)
         {
             // gotNewUlti makes "ULTIMATE READY" appear only once per fill, until the ultimate is
             // used.

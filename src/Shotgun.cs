@@ -31,10 +31,9 @@ public class Shotgun : Weapon
         for (int i = 0; i < loops; i++)
         {
             Quaternion newRotation = spawnPoint.rotation;
-            // The offset grows by 0, 5, 10, 15 and so on, so it runs up to and stays at the clamp
-            // bound. Because it starts from 0 and not from the aim yaw, the spread only falls near
-            // the aim when the aim yaw is close to 0.
-            currentRotationYOffset = Mathf.Clamp(currentRotationYOffset + (5 * i), camMinRotationY, camMaxRotationY);
+            // The pellets are spread evenly from the lower bound to the upper one: eight pellets
+            // lie about 2.9 degrees apart, from 10 degrees left of the aim to 10 degrees right.
+            currentRotationYOffset = Mathf.Clamp(camMinRotationY + (camMaxRotationY - camMinRotationY) * i / (loops - 1), camMinRotationY, camMaxRotationY);
             newRotation.eulerAngles = new Vector3(spawnPoint.rotation.eulerAngles.x, currentRotationYOffset, spawnPoint.rotation.eulerAngles.z);
             GameObject projectile = Instantiate(projectilePrefab, spawnPoint.position, newRotation);
             projectile.GetComponent<Projectile>().shooterID = shooterID;

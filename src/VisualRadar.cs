@@ -36,6 +36,7 @@ public class VisualRadar : MonoBehaviour
         // line.
         lr.SetPosition(1, Vector3.Lerp(start, end, 0.2f));
         GameObject.Destroy(myLine, Time.fixedDeltaTime);
+        GameObject.Destroy(lr.material, Time.fixedDeltaTime);
     }
 
     private void DrawLines()

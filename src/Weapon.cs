@@ -11,6 +11,7 @@ public abstract class Weapon : Item
     public GameObject projectilePrefab;
 
     protected float timer;
+    private float lifeTimer;
     protected GameObject parent;
     public Sprite sprite;
     private int playerID;
@@ -132,20 +133,20 @@ public abstract class Weapon : Item
     public void SetWeaponOwner(int id)
     {
         playerID = id;
-        // The timer is shared by the fire cooldown and the lifetime countdown, so it is reset when
+        // The lifetime countdown has its own timer, so firing does not restart it; it is reset when
         // ownership changes.
-        timer = 0;
+        lifeTimer = 0;
     }
 
     //Calls UI for timer
     public void CheckLifeTime(int playerID)
     {
-        timer += Time.deltaTime;
-        UIManager.instance.SetUIWeponTimer(playerID, timer, PickUpManager.instance.duration);
-        if (timer >= PickUpManager.instance.duration)
+        lifeTimer += Time.deltaTime;
+        UIManager.instance.SetUIWeponTimer(playerID, lifeTimer, PickUpManager.instance.duration);
+        if (lifeTimer >= PickUpManager.instance.duration)
         {
             // A timer of -1 signals that the pick-up duration has expired.
-            timer = -1;
+            lifeTimer = -1;
         }
     }
 
@@ -165,15 +166,15 @@ public abstract class Weapon : Item
     /// </summary>
     public virtual void RecoilReturn()
     {
-        // The weapon creeps forward 0.05 per frame and snaps to zero once it passes it. Note that
-        // the snap zeroes the whole local position, not just z.
-        if (transform.localPosition.z < 0f)
+        // The weapon creeps forward 0.05 per frame and snaps to its stored original position once
+        // it passes it.
+        if (transform.localPosition.z < originalPosition.z)
         {
             transform.localPosition += new Vector3(0, 0, 0.05f);
         }
-        if (transform.localPosition.z > 0f)
+        if (transform.localPosition.z > originalPosition.z)
         {
-            transform.localPosition = Vector3.zero;
+            transform.localPosition = originalPosition;
         }
     }
     //replaces the weapon's material to transparent

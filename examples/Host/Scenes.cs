@@ -248,9 +248,9 @@ namespace Host
                 Make("PlayerSpawnPoint" + (i + 1), null, true, "PlayerSpawnPoint").transform.position = new Vector3(-3 + 2 * i, 0, 6);
 
             var rig = Make("CameraRig");
+            rig.transform.position = new Vector3(0, 20, -5);
             rig.AddComponent<CameraShake>();
             var cameraObject = Make("Main Camera", rig.transform, true, "MainCamera");
-            cameraObject.transform.localPosition = new Vector3(0, 20, -5);
             cameraObject.AddComponent<Camera>().orthographicSize = 10;
             var follow = cameraObject.AddComponent<CameraFollowPlayers>();
             follow.offset = new Vector3(0, 20, -5);

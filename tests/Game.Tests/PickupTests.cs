@@ -113,6 +113,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHealingAuraPassesOverADeadTeammateAndHealsTheNextOne()
+        {
+            var game = Play.Quiet(Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact3",
+                "axis J_DS4_LeftHorizontal2 -1", "axis J_DS4_LeftHorizontal2 0", "axis J_DS4_LeftHorizontal3 1", "axis J_DS4_LeftHorizontal3 0",
+                "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact3", "press DS4_Interact1", "wait 0.2"));
+            Play.Player(1).GetComponent<Player>().health = 0;
+            Play.Player(2).GetComponent<Player>().health = 5;
+            Play.Type(game, "give 1 GainLife", "wait 0.1");
+            Play.Player(2).transform.position = Play.Player(0).transform.position + new Vector3(0, 0, 2);
+            Play.Type(game, "wait 1.5");
+            Assert.IsType<DeathState>(Play.Player(1).GetComponent<PlayerController>().CurrentState);
+            Assert.Equal(7, Play.Player(2).GetComponent<Player>().health);
+        }
+
+        [Fact]
         public void DropsFillTheUltimateThatIsUsedOnceAndEmptiesAfterTheDuration()
         {
             var game = Play.Quiet(Play.StartLevel());
@@ -134,6 +149,10 @@ namespace Game.Tests
             Assert.DoesNotContain("sound: ArcadeMusic", used);
             Assert.Single(Play.Player().GetComponentsInChildren<FireAura>());
             Assert.Equal("UltimateAttack", player.currentPickUp.tag);
+
+            DropAt(SpawnManager.instance.UltimateResource, Play.Player());
+            string gained = Play.Type(game, "axis J_DS4_LeftHorizontal1 1", "wait 0.5", "axis J_DS4_LeftHorizontal1 0", "show");
+            Assert.DoesNotContain("Ulti-Text", gained);
 
             string after = Play.Type(game, "wait 10", "show");
             Assert.Equal(0, player.UltimateResource);

@@ -97,6 +97,13 @@ namespace Game.Tests
             Assert.InRange(crate.transform.position.z - z, 4f, 5.5f);
             Assert.True(crate.transform.position.z - Play.Player(0).transform.position.z >= 1.5f);
 
+            var wall = new GameObject("Wall") { tag = "Wall" };
+            wall.AddComponent<BoxCollider>().size = new Vector3(0.5f, 4, 4);
+            wall.transform.position = Play.Player(0).transform.position + new Vector3(1.5f, 1, 0);
+            string turned = Play.Type(game, "axis J_DS4_LeftVertical1 0", "axis J_DS4_RightHorizontal1 1", "wait 1", "axis J_DS4_RightHorizontal1 0", "show");
+            Assert.False(crate.GetComponent<Moveable>().beingPushed);
+            Assert.DoesNotContain("Hold (X) to Push", turned);
+
             Play.Type(game, "release DS4_Interact1", "wait 0.1");
             Assert.False(crate.GetComponent<Moveable>().beingPushed);
             Assert.True(crate.GetComponent<Rigidbody>().isKinematic);

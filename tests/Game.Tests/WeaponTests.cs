@@ -31,6 +31,10 @@ namespace Game.Tests
             var game = Holding("Shotgun");
             string shot = Play.Type(game, "hold DS4_Shoot1", "show");
             Assert.Equal(8, Count("Bullet(Clone)"));
+            float[] yaws = Object.FindObjectsOfType<Bullet>().Select(b => (b.transform.eulerAngles.y - Play.Player().transform.eulerAngles.y + 540) % 360 - 180).ToArray();
+            Assert.Equal(8, yaws.Distinct().Count());
+            Assert.InRange(yaws.Min(), -10.1f, -9.9f);
+            Assert.InRange(yaws.Max(), 9.9f, 10.1f);
             Assert.Contains("sound: Shotgun", shot);
             Assert.True(Count("MuzzleFlash(Clone)") >= 1);
             Play.Type(game, "wait 1", "release DS4_Shoot1");
@@ -105,6 +109,18 @@ namespace Game.Tests
             Assert.True(ball.GetComponent<Rigidbody>().velocity.z < 0);
             Play.Type(game, "wait 3");
             Assert.False(ball);
+
+            // Passing close by a wall without touching it, the ball still hurts what it meets after.
+            Play.Player().transform.position += new Vector3(20, 0, 0);
+            Vector3 start = Play.Player().transform.position + new Vector3(0, 1, 2);
+            var side = new GameObject("Wall") { tag = "Wall" };
+            side.AddComponent<BoxCollider>().size = new Vector3(0.4f, 4, 2);
+            side.transform.position = start + new Vector3(0.6f, 0, 3);
+            EnemyController enemy = EnemyAhead(10);
+            int health = enemy.health;
+            Object.Instantiate(Host.Prefabs.PlasmaBall, start, Quaternion.identity).GetComponent<Projectile>().shooterID = 1;
+            Play.Type(game, "wait 1");
+            Assert.True(enemy.health < health);
         }
 
         [Fact]
@@ -118,11 +134,13 @@ namespace Game.Tests
             Assert.IsType<EnemyDeathState>(enemy.CurrentState);
             Assert.Equal(1, ScoreManager.scoreList[1].GetKills());
             Assert.NotEqual(rest, rig.localPosition);
+            Assert.True(Vector3.Distance(rest, rig.localPosition) < 0.5f);
             Play.Type(game, "wait 0.5");
             Assert.Equal(rest, rig.localPosition);
 
             Play.Type(game, "give 1 ClusterLauncher", "wait 0.2");
             EnemyAhead(6);
+            EnemyAhead(6).transform.position += new Vector3(0.6f, 0, 0);
             Play.Type(game, "press DS4_Shoot1", "wait 0.6");
             Assert.Equal(3, Count("SmallGrenade(Clone)"));
         }
