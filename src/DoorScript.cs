@@ -39,10 +39,10 @@ public class DoorScript : MonoBehaviour
             }
 
 
-            // Every Player entry while the group is complete schedules both calls again. Leaving
-            // afterwards cancels neither.
-            if (playerCount >= GameManager.instance.players.Count)
+            // Both calls are scheduled once, on the first entry that completes the group.
+            if (playerCount >= GameManager.instance.players.Count && !levelStart)
             {
+                levelStart = true;
                 // The next level starts at 2 s, one second before Level is destroyed at 3 s.
                 Invoke("DestroyLevel", 3);
                 Invoke("InitiateNextLevel", 2f);

@@ -46,8 +46,7 @@ public abstract class GameManager : MonoBehaviour {
     public ParticleSystem spawnEffect;
 
     /// <summary>
-    /// Only the first manager claims the singleton. A later copy skips the setup but is not
-    /// destroyed here, so it still runs its own Start and Update.
+    /// Only the first manager claims the singleton. A later copy skips the setup and is destroyed.
     /// </summary>
     protected virtual void Initialize()
     {
@@ -71,6 +70,10 @@ public abstract class GameManager : MonoBehaviour {
                 // unchanged.
                 Level = 1;
             }
+        }
+        else
+        {
+            Destroy(gameObject);
         }
     }
 
@@ -269,13 +272,14 @@ public abstract class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Scene index 2 in SceneNames gets a full wipe of all objects before loading, the same as in
-    /// RestartGame.
+    /// Scene index 2 in SceneNames gets a full wipe of all objects before loading, and the
+    /// sceneLoaded handler is removed, the same as in RestartGame.
     /// </summary>
     public void LoadNewScene(int sceneID) {
 
         if (sceneID == 2) {
             DeleteAll();
+            SceneManager.sceneLoaded -= OnSceneLoaded;
         }
 
         SceneManager.LoadScene(SceneNames[sceneID]);

@@ -127,11 +127,17 @@ public class SoundManager : MonoBehaviour
     public List<GameObject> PlayersWithUlti = new List<GameObject>();
     private void Awake()
     {
-        // A second copy does not replace the instance but still runs the menu music toggle below.
+        // A second copy does not replace the instance; it is destroyed before the menu music toggle
+        // below.
         if (instance == null)
         {
             instance = this;
             DontDestroyOnLoad(this);
+        }
+        else
+        {
+            Destroy(gameObject);
+            return;
         }
         // Starts in menu state so menu music plays at launch.
         isInMenu = true;

@@ -457,9 +457,8 @@ public class SpawnManager : MonoBehaviour
     public bool PreventSpawnOverlap(Vector3 SpawnPosition, float radius)
     {
         bool canSpawn = true;
-        // The sphere is centred on this manager's own transform, not on SpawnPosition, so only
-        // colliders near the manager are tested against the candidate point.
-        Collider[] thingsAroundSpawn = Physics.OverlapSphere(transform.position, radius);
+        // Colliders within radius of the candidate point are tested against it.
+        Collider[] thingsAroundSpawn = Physics.OverlapSphere(SpawnPosition, radius);
         for (int i = 0; i < thingsAroundSpawn.Length; i++)
         {
             bool shouldCheck = CheckTag(thingsAroundSpawn[i].tag);
@@ -475,13 +474,8 @@ public class SpawnManager : MonoBehaviour
                 float downZ = center.z - hightZ;
                 float topZ = center.z + hightZ;
 
-                // Overlap on either axis alone rejects the point: a collider whose x span or z
-                // span holds the point blocks it even when the other axis is far away.
-                if (SpawnPosition.x >= leftX && SpawnPosition.x <= rightX)
-                {
-                    canSpawn = false;
-                    break;
-                } else if (SpawnPosition.z >= downZ && SpawnPosition.z <= topZ) 
+                // The point is rejected only when both its x and its z lie within the collider.
+                if (SpawnPosition.x >= leftX && SpawnPosition.x <= rightX && SpawnPosition.z >= downZ && SpawnPosition.z <= topZ)
                 {
                     canSpawn = false;
                     break;

@@ -129,14 +129,14 @@ public class SpawnPoint : MonoBehaviour
     }
     void Spawn(GameObject Enemy)
     {
-        Transform newPos = spawnPoint;
+        Vector3 newPos;
         float min = -25;
         float max = 25;
         float posX = spawnPoint.position.x;
         float posZ = spawnPoint.position.z;
-        newPos.position = new Vector3(Mathf.Clamp(posX += Random.Range(-3, 3), min, max), spawnPoint.position.y, posZ);
-        GameObject x = Instantiate(Enemy, newPos.position, spawnPoint.rotation);
-        Instantiate(GameManager.instance.spawnEffect, newPos.position, Quaternion.Euler(0, 0, 0));
+        newPos = new Vector3(Mathf.Clamp(posX += Random.Range(-3, 3), min, max), spawnPoint.position.y, posZ);
+        GameObject x = Instantiate(Enemy, newPos, spawnPoint.rotation);
+        Instantiate(GameManager.instance.spawnEffect, newPos, Quaternion.Euler(0, 0, 0));
     }
     /// <summary>
     /// Caps the type range; level 4 gives 3, lowered to 2 below level 7, so y is always 1.

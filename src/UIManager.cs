@@ -13,13 +13,18 @@ public class UIManager : MonoBehaviour
 
     private void Awake()
     {
-        // Only the first instance registers itself and survives scene loads. A later copy is not
-        // destroyed, and it keeps its own canvas.
+        // Only the first instance registers itself and survives scene loads. A later copy is
+        // destroyed with its own canvas.
         if (instance == null)
         {
             instance = this;
             DontDestroyOnLoad(instance);
             DontDestroyOnLoad(canvas);
+        }
+        else
+        {
+            Destroy(canvas);
+            Destroy(gameObject);
         }
     }
     #endregion
@@ -121,7 +126,7 @@ public class UIManager : MonoBehaviour
         {
             GameObject panel = GetPanel("PlayerPanel" + id);
             GameObject panelValue = panel.transform.Find("Values").gameObject;
-            GameObject playerUIItem = panelValue.transform.Find(name).gameObject;
+            GameObject playerUIItem = panelValue.transform.Find(name)?.gameObject;
             if (playerUIItem != null)
             {
                 TextMeshProUGUI text = playerUIItem.GetComponent<TextMeshProUGUI>();
@@ -228,11 +233,11 @@ public class UIManager : MonoBehaviour
         if (playerPanel.transform.Find(name + "Panel"))
         {
             playerPanelValue = playerPanel.transform.Find(name + "Panel").gameObject;
-            playerUIItem = playerPanelValue.transform.Find(name).gameObject;
+            playerUIItem = playerPanelValue.transform.Find(name)?.gameObject;
         }
         else
         {
-            playerUIItem = playerPanel.transform.Find(name).gameObject;
+            playerUIItem = playerPanel.transform.Find(name)?.gameObject;
         }
         return playerUIItem;
     }
@@ -473,9 +478,11 @@ public class UIManager : MonoBehaviour
         Sprite playerSprite = playerImageObject.GetComponent<Image>().sprite;
         playerImageObject.GetComponent<Image>().sprite = noPlayerAdded;
         playerSpecificSprites.Remove(id);
-        // Frees the character for other players. If the slot showed a sprite that was never added
-        // to lockedPlayers, this adds a new entry instead.
-        lockedPlayers[playerSprite] = false;
+        // Only a ready player had claimed the character shown, so only then is it freed for others.
+        if (playerWasReady)
+        {
+            lockedPlayers[playerSprite] = false;
+        }
 
         PlayerCharacterBrowser characterBrowser = GetPlayerCharacterBrowser(id);
         characterBrowser.playerReady = false;

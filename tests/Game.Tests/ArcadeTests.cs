@@ -50,10 +50,16 @@ namespace Game.Tests
             Assert.Equal(2, GameManager.instance.Level);
 
             Play.Player().transform.position = room.transform.GetChild(0).position;
-            string next = Play.Type(game, "wait 3.5", "show");
+            Play.Type(game, "wait 0.2");
+            Play.Player().transform.position += new Vector3(0, 0, -10);
+            Play.Type(game, "wait 0.2");
+            Play.Player().transform.position = room.transform.GetChild(0).position;
+            Assert.Contains("EnemyInfo/Kills: 0", Play.Type(game, "wait 1.8", "show"));
+            GameManager.instance.numberofKilledEnemies = 1;
+            string next = Play.Type(game, "wait 1.5", "show");
+            Assert.Equal(1, GameManager.instance.numberofKilledEnemies);
             Assert.DoesNotContain("LevelComplete", next);
             Assert.Contains("LevelInfo/Number: 2", next);
-            Assert.Contains("EnemyInfo/Kills: 0", next);
             Assert.False(room);
 
             GameObject newRoom = SpawnManager.instance.CurrentLevel;
@@ -120,10 +126,23 @@ namespace Game.Tests
             SpawnManager.instance.enabled = false;
             Play.Player().GetComponent<Player>().health = 1000;
             var spawner = Object.FindObjectOfType<SpawnPoint>();
+            Vector3 placed = spawner.transform.position;
             spawner.SetEnemySpawn(3);
             Play.Type(game, "wait 12");
             GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
             Assert.Equal(3, enemies.Length);
+            Assert.Equal(placed, spawner.transform.position);
+        }
+
+        [Fact]
+        public void ASpawnIsRefusedOnlyWhereAPointLiesInsideATaggedCollider()
+        {
+            Play.Quiet(Play.StartLevel());
+            var block = new GameObject("Block") { tag = "Pushable" };
+            block.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+            block.transform.position = new Vector3(20, 1, 30);
+            Assert.False(SpawnManager.instance.PreventSpawnOverlap(new Vector3(20, 0, 30), 2));
+            Assert.True(SpawnManager.instance.PreventSpawnOverlap(new Vector3(20, 0, 32), 2));
         }
 
         [Fact]

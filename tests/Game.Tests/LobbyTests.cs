@@ -40,6 +40,19 @@ namespace Game.Tests
 
             string back = Play.Type(game, "press DS4_Cancel2", "wait 0.1", "press DS4_Cancel_All", "show");
             Assert.StartsWith("== MainMenu ==", back);
+
+            string again = Play.Type(game, "call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact1", "press DS4_Interact1", "wait 0.2", "show");
+            Assert.StartsWith("== Level ==", again);
+            Assert.Contains("LevelPanel/LevelInfo/Number: 1", again);
+        }
+
+        [Fact]
+        public void APlayerWhoLeavesBeforeReadyDoesNotFreeACharacterAnotherHolds()
+        {
+            var game = Play.Start("call MainMenu.PlayArcade", "press DS4_Interact1", "press DS4_Interact2", "press DS4_Interact1", "press DS4_Cancel2");
+            string rejoined = Play.Type(game, "press DS4_Interact2", "show");
+            Assert.Contains("Slot1/Player: [Soldier]", rejoined);
+            Assert.Contains("Slot2/Player: [Medic]", rejoined);
         }
 
         [Fact]
