@@ -31,6 +31,7 @@ public class ChangeAimState : State
         if (_controller.GetClosestPlayerPosition(_controller.transform) == Vector3.zero)
         {
             _controller.TransitionTo<IdleState>();
+            return;
         }
         // Inside FixedUpdate, Time.deltaTime returns the fixed timestep.
         _controller.StateTimer += Time.deltaTime;

@@ -71,6 +71,7 @@ public class EnemyController : Controller
         if (GetClosestPlayerPosition(_controller.transform) == Vector3.zero)
         {
             _controller.TransitionTo<IdleState>();
+            return;
         }
         if (!_controller.agent.isOnNavMesh)
         {

@@ -21,6 +21,7 @@ public class HunterPatrolState : State
         if (_controller.GetClosestPlayerPosition(_controller.transform) == Vector3.zero)
         {
             _controller.TransitionTo<IdleState>();
+            return;
         }
         float distance = Vector3.Distance(_controller.transform.position, _controller.GetClosestPlayerPosition(_controller.transform));
 

@@ -74,7 +74,7 @@ public class LaserState : State
             else
             {
                 // Sätt slutpunkten till 100 enheter
-                laser[i].SetPosition(1, _controller.transform.forward * 100);
+                laser[i].SetPosition(1, lasersourcePos + _controller.transform.forward * tmpVector * 100);
             }
         }
 

@@ -76,15 +76,17 @@ public class MinigunState : State
 
     public override void FixedUpdate()
     {
-        // TransitionTo does not return here, so the checks below still run in the same tick.
+        // Each of these transitions returns, so the checks below do not run in the same tick.
         if (!GameManager.instance.activePlayers.Contains(_controller.targetPlayer))
         {
             _controller.TransitionTo<HunterPatrolState>();
+            return;
         }
 
         if (_controller.GetClosestPlayerPosition(_controller.transform) == Vector3.zero)
         {
             _controller.TransitionTo<IdleState>();
+            return;
         }
         // StateTimer is advanced here and again in DecideAction, so it grows faster than real
         // time.

@@ -48,7 +48,10 @@ public class RetreatState : State
         retreatPosition = _controller.agent.destination + -_controller.transform.forward * RetreatDistance;
 
         if (!_controller.agent.SetDestination(retreatPosition))
+        {
             _controller.TransitionTo<HunterPatrolState>();
+            return;
+        }
 
         // Speed is doubled from the controller's base speed, and Exit restores the base value.
         _controller.agent.speed = _controller.speed * 2;

@@ -37,11 +37,13 @@ public class SearchState : State
         if (!GameManager.instance.activePlayers.Contains(_controller.targetPlayer))
         {
             _controller.TransitionTo<HunterPatrolState>();
+            return;
         }
 
         if (_controller.GetClosestPlayerPosition(_controller.transform) == Vector3.zero)
         {
             _controller.TransitionTo<IdleState>();
+            return;
         }
 
         // Attack is checked before the timers, so a visible player in range takes priority over

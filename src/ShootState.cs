@@ -39,11 +39,13 @@ public class ShootState : State
         if (!GameManager.instance.activePlayers.Contains(_controller.targetPlayer))
         {
             _controller.TransitionTo<HunterPatrolState>();
+            return;
         }
 
         if (_controller.GetClosestPlayerPosition(_controller.transform) == Vector3.zero)
         {
             _controller.TransitionTo<IdleState>();
+            return;
         }
 
         float distance = Vector3.Distance(_controller.transform.position, _controller.targetPlayer.transform.position);
@@ -52,6 +54,7 @@ public class ShootState : State
         if (!_controller.CheckLineofSight(_controller.targetPlayerPosition))
         {
             _controller.TransitionTo<SearchState>();
+            return;
         }
 
         DecideAction(distance);

@@ -110,6 +110,14 @@ namespace Game.Tests
             List<string> states = Watch(game, turret, 6);
             Assert.Equal(new[] { "LaserState", "RotateState", "LaserState" }, states.Take(3));
             Assert.Equal(225f, turret.transform.eulerAngles.y, 1);
+
+            // Out in the open the beams end 100 units out on either side.
+            turret.transform.position = new Vector3(200, 0, -200);
+            Play.Type(game, "wait 0.1");
+            Assert.IsType<LaserState>(turret.CurrentState);
+            LineRenderer[] beams = turret.GetComponentsInChildren<LineRenderer>();
+            Assert.Equal(100f, Vector3.Distance(beams[0].GetPosition(0), beams[0].GetPosition(1)), 1);
+            Assert.Equal(200f, Vector3.Distance(beams[0].GetPosition(1), beams[1].GetPosition(1)), 1);
         }
 
         [Fact]
