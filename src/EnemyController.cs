@@ -154,29 +154,29 @@ public class EnemyController : Controller
     /// </summary>
     public void MakeRagdoll()
     {
-        GameObject DeathParticles = Instantiate(SpawnManager.instance.UltimateResource, this.gameObject.transform.position, this.gameObject.transform.rotation);
+        Instantiate(SpawnManager.instance.UltimateResource, this.gameObject.transform.position, this.gameObject.transform.rotation);
 
         // The agent and Animator must be off, or they keep moving the transforms the ragdoll bones
         // now control.
         agent.enabled = false;
-        foreach (Rigidbody rb2 in bones)
+        foreach (Rigidbody bone in bones)
         {
-            rb2.isKinematic = false;
+            bone.isKinematic = false;
         }
 
-        Rigidbody rb1 = GetComponent<Rigidbody>();
+        Rigidbody rootBody = GetComponent<Rigidbody>();
 
-        if (rb1 != null)
+        if (rootBody != null)
         {
-            rb1.useGravity = false;
+            rootBody.useGravity = false;
         }
 
         anim.enabled = false;
-        foreach (Rigidbody rb3 in bones)
+        foreach (Rigidbody bone in bones)
         {
             // Each bone gets x and z forces between -1000 and 1000 and a y force between 500 and
             // 1500, so every push goes upward.
-            rb3.AddForce(new Vector3(Random.Range(-1000f, 1000f), Random.Range(500f, 1500f), Random.Range(-1000f, 1000f)));
+            bone.AddForce(new Vector3(Random.Range(-1000f, 1000f), Random.Range(500f, 1500f), Random.Range(-1000f, 1000f)));
         }
 
         if (GetComponent<ParticleSystem>() != null)
@@ -190,9 +190,9 @@ public class EnemyController : Controller
     {
         // After 5 s the bones stop colliding with anything.
         yield return new WaitForSeconds(5f);
-        foreach (Rigidbody rb2 in bones)
+        foreach (Rigidbody bone in bones)
         {
-            rb2.detectCollisions = false;
+            bone.detectCollisions = false;
         }
     }
     #region GetPlayer
@@ -211,10 +211,10 @@ public class EnemyController : Controller
 
         for (int i = 0; i < GameManager.instance.activePlayers.Count; i++)
         {
-            float tmpDistance = Vector3.Distance(GameManager.instance.activePlayers[i].transform.position, transform.position);
-            if (tmpDistance < shortestDistance)
+            float distance = Vector3.Distance(GameManager.instance.activePlayers[i].transform.position, transform.position);
+            if (distance < shortestDistance)
             {
-                shortestDistance = tmpDistance;
+                shortestDistance = distance;
                 closestPlayer = GameManager.instance.activePlayers[i];
             }
         }
@@ -234,10 +234,10 @@ public class EnemyController : Controller
 
         for (int i = 0; i < GameManager.instance.activePlayers.Count; i++)
         {
-            float tmpDistance = Vector3.Distance(GameManager.instance.activePlayers[i].transform.position, transform.position);
-            if (tmpDistance < shortestDistance)
+            float distance = Vector3.Distance(GameManager.instance.activePlayers[i].transform.position, transform.position);
+            if (distance < shortestDistance)
             {
-                shortestDistance = tmpDistance;
+                shortestDistance = distance;
                 closestPlayer = GameManager.instance.activePlayers[i];
             }
         }
@@ -254,16 +254,16 @@ public class EnemyController : Controller
 
         RaycastHit[] results = new RaycastHit[numOfRaycasts];
 
-        float tmpdegree = -40;
+        float degree = -40;
         bool hitPlayer = false;
         Vector3 offset = new Vector3(0, 1, 0);
-        bool gameObjects;
+        bool hasHit;
         for (int i = 0; i < numOfRaycasts; i++)
         {
-            tmpdegree += 2;
-            Vector3 temppos = Quaternion.Euler(0, tmpdegree, 0) * transform.forward.normalized;
-            gameObjects = Physics.Raycast(transform.position + offset, temppos, out results[i], Mathf.Infinity, EnemySight);
-            if (gameObjects)
+            degree += 2;
+            Vector3 direction = Quaternion.Euler(0, degree, 0) * transform.forward.normalized;
+            hasHit = Physics.Raycast(transform.position + offset, direction, out results[i], Mathf.Infinity, EnemySight);
+            if (hasHit)
             {
                 // Checking the root tag lets hits on a player's child colliders count.
                 if (results[i].collider.transform.root.gameObject.tag == "Player")

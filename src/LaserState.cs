@@ -45,7 +45,7 @@ public class LaserState : State
         laser[0].SetPosition(0, lasersourcePos);
         laser[1].SetPosition(0, lasersourcePos);
 
-        int tmpVector;
+        int direction;
 
         // Loopar igenom lasrarnas
         for (int i = 0; i < hitInfo.Length; i++)
@@ -54,16 +54,16 @@ public class LaserState : State
             if (i == 0)
             {
                 // i 0 casts along +forward and i 1 along -forward.
-                tmpVector = 1;
+                direction = 1;
             }
             // Om i inte är lika med 0
             else
             {
-                tmpVector = -1;
+                direction = -1;
             }
 
             // Om lasern träffades av en raycast med en layermask
-            if (Physics.Raycast(lasersourcePos, _controller.transform.forward * tmpVector, out hitInfo[i], 500, layermaskLineRenderer))
+            if (Physics.Raycast(lasersourcePos, _controller.transform.forward * direction, out hitInfo[i], 500, layermaskLineRenderer))
             {
                 if (hitInfo[i].collider.gameObject.tag == "Wall" || hitInfo[i].collider.gameObject.tag == "Pushable" || hitInfo[i].collider.gameObject.tag != "Player" || hitInfo[i].collider.gameObject.tag != "Enemy")
                 {
@@ -74,7 +74,7 @@ public class LaserState : State
             else
             {
                 // Sätt slutpunkten till 100 enheter
-                laser[i].SetPosition(1, lasersourcePos + _controller.transform.forward * tmpVector * 100);
+                laser[i].SetPosition(1, lasersourcePos + _controller.transform.forward * direction * 100);
             }
         }
 
@@ -85,16 +85,16 @@ public class LaserState : State
             // Om i är lika med 0
             if (i == 0)
             {
-                tmpVector = 1;
+                direction = 1;
             }
             // Om i inte är lika med 0
             else
             {
-                tmpVector = -1;
+                direction = -1;
             }
 
             // Om lasern träffades av en raycast med en layermask
-            if (Physics.Raycast(lasersourcePos, _controller.transform.forward * tmpVector, out hitplayerInfo[i], 500, layermaskPlayer))
+            if (Physics.Raycast(lasersourcePos, _controller.transform.forward * direction, out hitplayerInfo[i], 500, layermaskPlayer))
             {
                 // Om gameobjektets tag är spelare
                 if (hitplayerInfo[i].collider.transform.root.gameObject.tag == "Player")
