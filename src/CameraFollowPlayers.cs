@@ -69,9 +69,7 @@ public class CameraFollowPlayers : MonoBehaviour
 
     private void Zoom()
     {
-        // The new array is replaced by GetGreatestDistance's result at once.
-        float[] greatestDistance = new float[2];
-        greatestDistance = GetGreatestDistance();
+        float[] greatestDistance = GetGreatestDistance();
         float newZoom = 0;
         float newZoomOther = 0;
 

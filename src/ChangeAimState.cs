@@ -52,7 +52,7 @@ public class ChangeAimState : State
         Quaternion currentRotation = _controller.transform.rotation;
         Vector3 direction = _controller.GetClosestPlayerPosition(_controller.transform) - _controller.transform.position;
         Quaternion targetRotation = Quaternion.LookRotation(direction, Vector3.up);
-        float isFocused = Quaternion.Angle(currentRotation, targetRotation);
+        float angleToTarget = Quaternion.Angle(currentRotation, targetRotation);
 
         // Slerp by a fixed 0.05 covers 5% of the remaining angle each step, so the turn slows down
         // and never quite finishes.
@@ -78,7 +78,7 @@ public class ChangeAimState : State
         Quaternion currentRotation = _controller.transform.rotation;
         Vector3 direction = _controller.GetClosestPlayerPosition(_controller.transform) - _controller.transform.position;
         Quaternion targetRotation = Quaternion.LookRotation(direction, Vector3.up);
-        float isFocused = Quaternion.Angle(currentRotation, targetRotation);
+        float angleToTarget = Quaternion.Angle(currentRotation, targetRotation);
 
         _controller.transform.rotation = Quaternion.Slerp(currentRotation, targetRotation, SlerpSpeed);
 

@@ -65,22 +65,22 @@ public class FireAura : Passive
     {
         // Keys are copied first because the dictionary cannot be changed while it is being
         // enumerated.
-        List<GameObject> list1 = new List<GameObject>();
-        List<GameObject> list2 = new List<GameObject>();
+        List<GameObject> dueKeys = new List<GameObject>();
+        List<GameObject> keys = new List<GameObject>();
 
         foreach (GameObject key in Subjects.Keys)
         {
-            list2.Add(key);
+            keys.Add(key);
             float value = Subjects[key];
             // Entries at 1 second or more are damaged this frame and reset to 0, giving one hit
             // per second.
             if (value >= 1)
             {
-                list1.Add(key);
+                dueKeys.Add(key);
             }
         }
-        AddTimeToValue(list2);
-        DmgToSubject(list1);
+        AddTimeToValue(keys);
+        DmgToSubject(dueKeys);
     }
 
     private void DmgToSubject(List<GameObject> keys)
@@ -95,11 +95,11 @@ public class FireAura : Passive
         }
     }
 
-    private void AddTimeToValue(List<GameObject> values)
+    private void AddTimeToValue(List<GameObject> keys)
     {
-        for (int i = 0; i < values.Count; i++)
+        for (int i = 0; i < keys.Count; i++)
         {
-            Subjects[values[i]] += Time.deltaTime;
+            Subjects[keys[i]] += Time.deltaTime;
         }
     }
 

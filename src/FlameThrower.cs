@@ -238,8 +238,8 @@ public class FlameThrower : Weapon
             AddToKillStreak(PlayerId);
 
             // The mini explosion is parented to the dead enemy so it follows its corpse.
-            GameObject ex1 = Instantiate(miniExplosion, other.transform.position, other.transform.rotation);
-            ex1.transform.parent = other.transform;
+            GameObject explosion = Instantiate(miniExplosion, other.transform.position, other.transform.rotation);
+            explosion.transform.parent = other.transform;
         }
         else
         {

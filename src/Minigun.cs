@@ -3,7 +3,7 @@ using UnityEngine;
 public class Minigun : Weapon
 {
     /// <summary>
-    /// Not read by the shown code.
+    /// Not read by any script.
     /// </summary>
     public float miniGunInit = 0.5f;
 

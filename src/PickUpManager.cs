@@ -51,28 +51,26 @@ public class PickUpManager : MonoBehaviour {
 
     //METHODS
     //instance of pickups
-    public void OnPickUp(GameObject playernr)
+    public void OnPickUp(GameObject player)
     {
         // A player holding the ultimate attack, or a dead player, keeps what they have and gets
         // nothing.
-        if (playernr.GetComponent<Player>().currentPickUp != null && playernr.GetComponent<Player>().currentPickUp.tag == "UltimateAttack")
+        if (player.GetComponent<Player>().currentPickUp != null && player.GetComponent<Player>().currentPickUp.tag == "UltimateAttack")
         {
             return;
         }
 
-        if(playernr.GetComponent<PlayerController>().CurrentState is DeathState)
+        if(player.GetComponent<PlayerController>().CurrentState is DeathState)
         {
             return;
         }
 
-        playernr.GetComponent<Player>().DestroyCurrentPickUp();
+        player.GetComponent<Player>().DestroyCurrentPickUp();
 
         // Random.Range with int arguments excludes the max, so this picks index 1..Length-1. Slot
         // 0 is skipped: it holds the last pickup given, moved there by the swap below, so the same
         // pickup is not given twice in a row.
-        float random = Random.Range(1, CurrentPickUpList.Length);
-
-        int myRandomNumber = (int)random;
+        int myRandomNumber = Random.Range(1, CurrentPickUpList.Length);
 
         // The int overload never goes past Length-1. This clamp only guards the upper bound.
         if (myRandomNumber > CurrentPickUpList.Length - 1)
@@ -88,28 +86,28 @@ public class PickUpManager : MonoBehaviour {
         }
 
 
-        GameObject instance = CurrentPickUpList[myRandomNumber];
+        GameObject pickUp = CurrentPickUpList[myRandomNumber];
 
-        if (instance.tag == "Weapon")
+        if (pickUp.tag == "Weapon")
         {
-            instance = Instantiate(CurrentPickUpList[myRandomNumber], playernr.GetComponent<Player>().weaponSpawnPoint.position, playernr.GetComponent<Player>().weaponSpawnPoint.rotation);
-            playernr.GetComponent<Player>().currentWeapon = instance;
-            playernr.GetComponent<Player>().StartNewWeaponTimer();
-            instance.transform.parent = playernr.GetComponent<Player>().weaponSpawnPoint;
+            pickUp = Instantiate(CurrentPickUpList[myRandomNumber], player.GetComponent<Player>().weaponSpawnPoint.position, player.GetComponent<Player>().weaponSpawnPoint.rotation);
+            player.GetComponent<Player>().currentWeapon = pickUp;
+            player.GetComponent<Player>().StartNewWeaponTimer();
+            pickUp.transform.parent = player.GetComponent<Player>().weaponSpawnPoint;
             // Weapons are removed after duration seconds. Composites stay until replaced.
-            Destroy(instance, duration);
+            Destroy(pickUp, duration);
         }
 
-        if (instance.tag == "Passive")
+        if (pickUp.tag == "Passive")
         {
-            instance = Instantiate(CurrentPickUpList[myRandomNumber], playernr.transform.position, CurrentPickUpList[myRandomNumber].transform.rotation);
-            instance.transform.parent = playernr.transform;
+            pickUp = Instantiate(CurrentPickUpList[myRandomNumber], player.transform.position, CurrentPickUpList[myRandomNumber].transform.rotation);
+            pickUp.transform.parent = player.transform;
         }
 
-        if (instance.tag == "Composite") {
-            instance = Instantiate(CurrentPickUpList[myRandomNumber], playernr.GetComponent<Player>().weaponSpawnPoint.position, playernr.GetComponent<Player>().weaponSpawnPoint.rotation);
-            playernr.GetComponent<Player>().currentWeapon = instance;
-            instance.transform.parent = playernr.GetComponent<Player>().weaponSpawnPoint;
+        if (pickUp.tag == "Composite") {
+            pickUp = Instantiate(CurrentPickUpList[myRandomNumber], player.GetComponent<Player>().weaponSpawnPoint.position, player.GetComponent<Player>().weaponSpawnPoint.rotation);
+            player.GetComponent<Player>().currentWeapon = pickUp;
+            pickUp.transform.parent = player.GetComponent<Player>().weaponSpawnPoint;
         }
 
         // The chosen prefab is swapped into slot 0. This reorders the shared tier array itself,
@@ -120,17 +118,17 @@ public class PickUpManager : MonoBehaviour {
 
         CurrentPickUpList[myRandomNumber] = tempobject;
 
-        ScoreManager.instance.AddPickupToPlayer(playernr.GetComponent<Player>().playerNumber);
+        ScoreManager.instance.AddPickupToPlayer(player.GetComponent<Player>().playerNumber);
         SoundManager.instance.PlayOneShot(SoundManager.OneShots.PickupWeapon, transform.position);
 
-        playernr.GetComponent<Player>().ChangeCurrentPickUp(instance);
+        player.GetComponent<Player>().ChangeCurrentPickUp(pickUp);
 
         if (textObject != null)
         {
 
-            GameObject text = Instantiate(textObject, playernr.transform.position, textObject.transform.rotation);
+            GameObject text = Instantiate(textObject, player.transform.position, textObject.transform.rotation);
             TMP_Text tmpText = text.GetComponent<TextMeshPro>();
-            string textString = instance.GetComponent<Item>().GetItemType();
+            string textString = pickUp.GetComponent<Item>().GetItemType();
             tmpText.text = textString;
         }
     }
@@ -139,10 +137,10 @@ public class PickUpManager : MonoBehaviour {
     {
         player.GetComponent<Player>().DestroyCurrentPickUp();
 
-        GameObject instance = Instantiate(UltimateAttackPrefab, player.transform.position, player.transform.rotation);
-        instance.transform.parent = player.transform;
+        GameObject pickUp = Instantiate(UltimateAttackPrefab, player.transform.position, player.transform.rotation);
+        pickUp.transform.parent = player.transform;
 
-        player.GetComponent<Player>().ChangeCurrentPickUp(instance);
+        player.GetComponent<Player>().ChangeCurrentPickUp(pickUp);
 
         SoundManager.instance.AddUlti(player);
     }

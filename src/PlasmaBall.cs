@@ -23,7 +23,7 @@ public class PlasmaBall : Projectile
     override protected void Initialise()
     {
         numberOfBounce = 0;
-        // Assigned but never read by the shown code.
+        // Assigned but never read.
         directions = new Vector3[] { Vector3.forward, Vector3.up, Vector3.left, Vector3.right };
     }
 

@@ -81,7 +81,7 @@ public class Player : MonoBehaviour
         pickUpTimer = PickUpManager.instance.duration;
 
         //Fetching crosshead object
-        crossHair = gameObject.transform.Find("SpawnPoint").gameObject.gameObject.transform.Find("CrossHair").gameObject;
+        crossHair = gameObject.transform.Find("SpawnPoint").gameObject.transform.Find("CrossHair").gameObject;
     }
 
     //Called once every frame

@@ -83,7 +83,7 @@ public class Score
     /// </summary>
     public float GetPvpKD()
     {
-        return deaths == 0 ? (float)friendlyKills : (float)friendlyKills / (float)deaths;
+        return deaths == 0 ? friendlyKills : (float)friendlyKills / deaths;
     }
 
     /// <summary>
@@ -104,10 +104,10 @@ public class Score
                 // Arcade counts hits on enemies, while versus counts hits on other players, so the
                 // same shots can yield different accuracy per mode.
                 case GameManager.GameMode.Arcade:
-                    accuracy = Mathf.Round(((float)enemyHits / (float)shotsFired) * 100);
+                    accuracy = Mathf.Round(((float)enemyHits / shotsFired) * 100);
                     break;
                 case GameManager.GameMode.PVP:
-                    accuracy = Mathf.Round(((float)friendlyFire / (float)shotsFired) * 100);
+                    accuracy = Mathf.Round(((float)friendlyFire / shotsFired) * 100);
                     break;
             }
 

@@ -109,15 +109,15 @@ public class SelfDestructBomb : Weapon
 
     private void Aim()
     {
-        Transform firstPersonViewPlayer = currentOwner.GetComponent<Player>().weaponSpawnPoint;
+        Transform ownerAim = currentOwner.GetComponent<Player>().weaponSpawnPoint;
         // Random.Range with ints excludes the upper bound, so every index can be picked.
         int maxPlayers = GameManager.instance.activePlayers.Count;
 
         RaycastHit hit;
 
-        if (Physics.Raycast(firstPersonViewPlayer.transform.position, firstPersonViewPlayer.forward, out hit, 100))
+        if (Physics.Raycast(ownerAim.transform.position, ownerAim.forward, out hit, 100))
         {
-            Debug.DrawRay(firstPersonViewPlayer.transform.position, firstPersonViewPlayer.forward * 100, Color.yellow);
+            Debug.DrawRay(ownerAim.transform.position, ownerAim.forward * 100, Color.yellow);
 
             Transform targetedPlayer = GameManager.instance.activePlayers[Random.Range(0, maxPlayers)].transform;
 

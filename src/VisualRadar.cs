@@ -14,7 +14,7 @@ public class VisualRadar : MonoBehaviour
     private void FixedUpdate()
     {
         // Lines are rebuilt each physics step because each one is destroyed after one fixed step.
-        DrawLines2();
+        DrawNearbyLines();
     }
 
     /// <summary>
@@ -58,33 +58,33 @@ public class VisualRadar : MonoBehaviour
         }
     }
 
-    private void DrawLines2()
+    private void DrawNearbyLines()
     {
-        GameObject[] enemies = FindObjectsOfType<GameObject>();
-        foreach (GameObject enemy in enemies)
+        GameObject[] objects = FindObjectsOfType<GameObject>();
+        foreach (GameObject target in objects)
         {
             // Only objects closer than 50 units get a line.
-            if (Vector3.Distance(transform.position, enemy.transform.position) < 50)
+            if (Vector3.Distance(transform.position, target.transform.position) < 50)
             {
-                switch (enemy.tag)
+                switch (target.tag)
                 {
                     case "Enemy":
                         // Enemies count only while health is above zero; an Enemy-tagged object
                         // without EnemyController throws here.
-                        if (enemy.GetComponent<EnemyController>().health > 0)
+                        if (target.GetComponent<EnemyController>().health > 0)
                         {
-                            DrawLine(transform.position, enemy.transform.position, Color.yellow);
+                            DrawLine(transform.position, target.transform.position, Color.yellow);
                         }
                         break;
                     case "Pickup":
-                        DrawLine(transform.position, enemy.transform.position, Color.cyan);
+                        DrawLine(transform.position, target.transform.position, Color.cyan);
                         break;
                     case "Player":
                         // Players are shown only when downed, health below 1; requires a Player
                         // component.
-                        if (enemy.GetComponent<Player>().health < 1)
+                        if (target.GetComponent<Player>().health < 1)
                         {
-                            DrawLine(transform.position, enemy.transform.position, Color.magenta);
+                            DrawLine(transform.position, target.transform.position, Color.magenta);
                         }
                         break;
                 }
