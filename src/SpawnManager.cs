@@ -177,19 +177,19 @@ public class SpawnManager : MonoBehaviour
 
         for (int i = 0; i < nrOfObjects; i++)
         {
-            GameObject ob;
+            GameObject prefab;
             // After MaxNrOfCrates pushables only objectsToSpawn[0] is placed.
             if (noOfCrates < MaxNrOfCrates)
-            { ob = objectsToSpawn[UnityEngine.Random.Range(0, objectsToSpawn.Length)]; }
+            { prefab = objectsToSpawn[UnityEngine.Random.Range(0, objectsToSpawn.Length)]; }
             else
-            { ob = objectsToSpawn[0]; }
+            { prefab = objectsToSpawn[0]; }
             
-            if (ob.tag == "Pushable")
+            if (prefab.tag == "Pushable")
             { noOfCrates++; }
             
-            GameObject Ob = Spawn(ob);
+            GameObject spawned = Spawn(prefab);
 
-            Ob.transform.parent = CurrentLevel.transform;
+            spawned.transform.parent = CurrentLevel.transform;
         }
     }
 
@@ -199,11 +199,11 @@ public class SpawnManager : MonoBehaviour
         {
             // The bound is re-rolled every iteration, so the turret count is not a single uniform
             // pick.
-            for (int i = 0; i < (UnityEngine.Random.Range(0, maxNrOfTurrets)); i++)
+            for (int i = 0; i < UnityEngine.Random.Range(0, maxNrOfTurrets); i++)
             {
-                GameObject turret = Turrets[0];
-                GameObject Turret = Spawn(turret);
-                Turret.transform.parent = CurrentLevel.transform;
+                GameObject turretPrefab = Turrets[0];
+                GameObject turret = Spawn(turretPrefab);
+                turret.transform.parent = CurrentLevel.transform;
             }
         }     
     }
@@ -212,20 +212,20 @@ public class SpawnManager : MonoBehaviour
     {
         // Extra enemies are 10% of the current count, at least 1 and at most 20, then scaled by
         // player count with caps 20/22/25; e.g. 30 enemies with 3 players gives 3*3 = 9, so 39.
-        int levelee = Mathf.Clamp((int)(numberOfEnemies * 0.1f), 1, 20);
+        int extraEnemies = Mathf.Clamp((int)(numberOfEnemies * 0.1f), 1, 20);
         switch (GameManager.instance.players.Count)
         {
             case 2:
-                levelee = Mathf.Clamp(levelee * 2, 1, 20);
+                extraEnemies = Mathf.Clamp(extraEnemies * 2, 1, 20);
                 break;
             case 3:
-                levelee = Mathf.Clamp(levelee * 3, 1, 22);
+                extraEnemies = Mathf.Clamp(extraEnemies * 3, 1, 22);
                 break;
             case 4:
-                levelee = Mathf.Clamp(levelee * 4, 1, 25);
+                extraEnemies = Mathf.Clamp(extraEnemies * 4, 1, 25);
                 break;
         }
-        numberOfEnemies += levelee;
+        numberOfEnemies += extraEnemies;
         EnemiesLeft = numberOfEnemies;
         // Level 1 uses basic enemies only; later levels split evenly, so an odd total leaves one
         // enemy counted in EnemiesLeft but in neither pool.
@@ -372,7 +372,7 @@ public class SpawnManager : MonoBehaviour
         NavMesh.SamplePosition(RandomPosOnLevel(), out hit, 30, layerMask);
 
         bool positionCheked = false;
-        int loopCounter = 0; ;
+        int loopCounter = 0;
         // Gives up after 51 tries and returns the last sample even though it overlapped, so
         // callers may still spawn on top of something.
         while (!positionCheked)
@@ -446,10 +446,10 @@ public class SpawnManager : MonoBehaviour
         Vector3 pos = CurrentLevel.transform.position;
         // Random x is an offset in -30..29 but is clamped around the room's world x, so x is
         // spread around world zero rather than around the room; for a room at x = 0 both agree.
-        pos.x = Mathf.Clamp(UnityEngine.Random.Range(-(30), (30)), (CurrentLevel.transform.position.x - 33), (CurrentLevel.transform.position.x + 33));
+        pos.x = Mathf.Clamp(UnityEngine.Random.Range(-30, 30), CurrentLevel.transform.position.x - 33, CurrentLevel.transform.position.x + 33);
         // z starts at the room origin plus 0..39, so it always lies inside the 0..44 clamp, e.g. a
         // room at z = 100 samples 100..139.
-        pos.z = Mathf.Clamp(CurrentLevel.transform.position.z + UnityEngine.Random.Range((0), (40)), (CurrentLevel.transform.position.z), (CurrentLevel.transform.position.z + 44));
+        pos.z = Mathf.Clamp(CurrentLevel.transform.position.z + UnityEngine.Random.Range(0, 40), CurrentLevel.transform.position.z, CurrentLevel.transform.position.z + 44);
 
         return pos;
     }

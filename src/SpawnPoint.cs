@@ -42,35 +42,35 @@ public class SpawnPoint : MonoBehaviour
     }
     public void EnemySpawn()
     {
-        // The integer Range excludes 3, so x is 0, 1 or 2 and a strong enemy is tried one time in
-        // three.
-        float x = Random.Range(0, 3);
-        if (NrOfOtherEnemies > 0 && x > 1)
+        // The integer Range excludes 3, so roll is 0, 1 or 2 and a strong enemy is tried one time
+        // in three.
+        int roll = Random.Range(0, 3);
+        if (NrOfOtherEnemies > 0 && roll > 1)
         {
             CheckMaxLevelEnemy();
-            // The upper bound is exclusive, so y runs from 1 to MaxEnemyLevel - 1.
-            int y = Random.Range(1, MaxEnemyLevel);
-            if (y > enemies.Length-1)
+            // The upper bound is exclusive, so enemyType runs from 1 to MaxEnemyLevel - 1.
+            int enemyType = Random.Range(1, MaxEnemyLevel);
+            if (enemyType > enemies.Length-1)
             {
-                y= enemies.Length - 1;
+                enemyType= enemies.Length - 1;
             }
             // Index 3 needs level 7 and a free heavy slot, otherwise it falls back to index 2.
-            if (y == 3)
+            if (enemyType == 3)
             {
                 if (GameManager.instance.Level < 7)
                 {
-                    y--;
+                    enemyType--;
                 }
                 else if (SpawnManager.instance.NrOfHeavy >= SpawnManager.instance.MaxNrOfHeavy)
                 {
-                    y--;
+                    enemyType--;
                 }
                 else
                 {
                     SpawnManager.instance.NrOfHeavy++;
                 }
             }
-            Spawn(enemies[y]);
+            Spawn(enemies[enemyType]);
             NrOfOtherEnemies--;
         }
         else if (nr > 0)
@@ -83,18 +83,18 @@ public class SpawnPoint : MonoBehaviour
     {
         if (nr > 0 || NrOfOtherEnemies > 0)
         {
-            int z = nr + NrOfOtherEnemies;
-            int x;
-            // More than 4 left gives groups of 2 or 3; otherwise 1 to z - 1.
-            if (z > 4)
+            int enemiesLeft = nr + NrOfOtherEnemies;
+            int groupSize;
+            // More than 4 left gives groups of 2 or 3; otherwise 1 to enemiesLeft - 1.
+            if (enemiesLeft > 4)
             {
-                x = Random.Range(2, 4);
+                groupSize = Random.Range(2, 4);
             }
             else
             {
-                x = Random.Range(1, z);
+                groupSize = Random.Range(1, enemiesLeft);
             }
-            switch (x)
+            switch (groupSize)
             {
                 case 4:
                     EnemySpawn();
@@ -135,11 +135,11 @@ public class SpawnPoint : MonoBehaviour
         float posX = spawnPoint.position.x;
         float posZ = spawnPoint.position.z;
         newPos = new Vector3(Mathf.Clamp(posX += Random.Range(-3, 3), min, max), spawnPoint.position.y, posZ);
-        GameObject x = Instantiate(Enemy, newPos, spawnPoint.rotation);
+        Instantiate(Enemy, newPos, spawnPoint.rotation);
         Instantiate(GameManager.instance.spawnEffect, newPos, Quaternion.Euler(0, 0, 0));
     }
     /// <summary>
-    /// Caps the type range; level 4 gives 3, lowered to 2 below level 7, so y is always 1.
+    /// Caps the type range; level 4 gives 3, lowered to 2 below level 7, so enemyType is always 1.
     /// </summary>
     public void CheckMaxLevelEnemy()
     {
