@@ -96,10 +96,10 @@ public abstract class GameManager : MonoBehaviour {
         Sprite current = UIManager.instance.GetSpriteInSlot(playerNumber);
         UIManager.instance.ChangePlayerSprite(playerNumber, current);
 
-        GameObject pp = GetPlayerPrefab(current);
+        GameObject prefab = GetPlayerPrefab(current);
 
-        if (pp != null) {
-            GameObject player = Instantiate(pp);
+        if (prefab != null) {
+            GameObject player = Instantiate(prefab);
             player.GetComponent<Player>().gamepadNumber = controller;
             player.GetComponent<Player>().playerNumber = playerNumber;
             players.Add(player);

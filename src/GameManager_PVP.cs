@@ -191,12 +191,12 @@ public class GameManager_PVP : GameManager
     private void CheckHighestScore()
     {
         List<PlayerScore> scores = new List<PlayerScore>();
-        Dictionary<int, int> tempDic = ScoreManager.instance.GetTimeModeScore();
+        Dictionary<int, int> timeModeScore = ScoreManager.instance.GetTimeModeScore();
         
         // This throws KeyNotFoundException if player 1 has no time score.
-        int currentScore = tempDic[1]; 
+        int currentScore = timeModeScore[1]; 
 
-        foreach (KeyValuePair<int, int> pair in tempDic)
+        foreach (KeyValuePair<int, int> pair in timeModeScore)
         {
             int player = pair.Key;
             int score = pair.Value;
@@ -497,15 +497,15 @@ public class GameManager_PVP : GameManager
                 // The score widgets are found by child name, so the names "Score-Text" and "Score"
                 // must match the prefab.
                 GameObject scorePanel = UIManager.instance.FindSpecificPanel("Score", "Panel", playerId);
-                scorePanel.transform.Find("Score-Text").transform.gameObject.SetActive(true);
-                scorePanel.transform.Find("Score").transform.gameObject.SetActive(true);
+                scorePanel.transform.Find("Score-Text").gameObject.SetActive(true);
+                scorePanel.transform.Find("Score").gameObject.SetActive(true);
                 break;
 
             case RoundRules.Stock:
                 UIManager.instance.SetPlayerStocks("Stocks", stocks, playerId);
-                GameObject stockGyllene = UIManager.instance.FindSpecificPanel("Stocks-", "Text", playerId);
+                GameObject stockText = UIManager.instance.FindSpecificPanel("Stocks-", "Text", playerId);
                 GameObject dotPanel = UIManager.instance.FindSpecificPanel("Stocks", "Panel", playerId);
-                UIManager.instance.TogglePanel(stockGyllene);
+                UIManager.instance.TogglePanel(stockText);
                 UIManager.instance.TogglePanel(dotPanel);
                 break;
 

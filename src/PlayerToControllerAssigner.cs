@@ -186,26 +186,26 @@ public class PlayerToControllerAssigner : MonoBehaviour
     /// </summary>
     private bool CheckIfBackIsPossible()
     {
-        bool _TogglePanel = false;
+        bool _backIsPossible = false;
 
         if (assignedControllers.Count == 0 && !UIManager.instance.GetPanelisActive("BackPanel"))
         {
-            _TogglePanel = true;
+            _backIsPossible = true;
             UIManager.instance.TogglePanel("BackPanel");
         }
 
         if (assignedControllers.Count >= 1 && UIManager.instance.GetPanelisActive("BackPanel"))
         {
-            _TogglePanel = false;
+            _backIsPossible = false;
             UIManager.instance.TogglePanel("BackPanel");
         }
 
         if (assignedControllers.Count == 0)
         {
-            _TogglePanel = true;
+            _backIsPossible = true;
         }
 
-        return _TogglePanel;
+        return _backIsPossible;
     }
 
     private void PlayerReady()
