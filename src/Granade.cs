@@ -50,7 +50,7 @@ public class Granade : Projectile
         }
         exploded = true;
         Detonate();
-        GameObject smallBall = Instantiate(ExplosionPrefab, gameObject.transform.position, gameObject.transform.rotation);
+        Instantiate(ExplosionPrefab, gameObject.transform.position, gameObject.transform.rotation);
         // Only launchers with a spawner prefab play the explosion sound here.
         if (spawners != null)
         {

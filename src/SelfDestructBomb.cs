@@ -189,13 +189,13 @@ public class SelfDestructBomb : Weapon
             float distance = Vector3.Distance(from.position, to.position);
             centerPoint -= new Vector3(0, distance, 0);
 
-            Vector3 relCenterR = from.position - centerPoint;
-            Vector3 relCenterG = to.position - centerPoint;
+            Vector3 fromRelativeToCenter = from.position - centerPoint;
+            Vector3 toRelativeToCenter = to.position - centerPoint;
 
             // Progress is measured against the remaining fuse, and squaring it makes the bomb
             // start slow and speed up.
             float fracComplete = (Time.time - startTime) / detonationTimer;
-            transform.position = Vector3.Slerp(relCenterR, relCenterG, fracComplete * fracComplete);
+            transform.position = Vector3.Slerp(fromRelativeToCenter, toRelativeToCenter, fracComplete * fracComplete);
             transform.position += centerPoint;
         }
     }
